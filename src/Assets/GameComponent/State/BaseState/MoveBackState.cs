@@ -1,0 +1,105 @@
+using UnityEngine;
+
+public class MoveBackState : BaseState {
+	private Animation animation;
+	private Transform transform;
+
+	private bool isPlayer;
+	//是否按着状态，因为anchor点让动画迟滞了一会，所以需要多加判断
+	public bool isPressed;
+	//动作的特点是先快后慢，所以要用第二个curve还进行移动
+	public AnimationCurve curve_2;
+	private float StartNormalizedTime;
+	//计算当前圈数使用
+	private int curRound;
+
+	private float lastFrame_Small_NormalizedTime;
+	private float deltaNormalizedTime;
+
+	//small切换大的判定
+	private float moveSmallNormalizedTime = 0.5f;//判定点
+	private float moveSmallDetectNormalizedTime = 0.6f;//检测点，也就是倾向于检测点(但不一定保证)
+	private bool isMoveSmall = true;
+
+	private float moveBigAnimationSpeed;
+	private float moveSpeed=1;
+	//播放的速度比，为了控制其不要太流畅
+	private float animationSpeedRatio;
+
+	public MoveBackState(){
+	}
+	public override void EnterState (){
+		isPressed = true;
+		StartNormalizedTime = animation[AnimationEnum.MoveSmall.ToString()].normalizedTime;
+		if (!animation.IsPlaying(AnimationEnum.MoveSmall.ToString())||animation[AnimationEnum.MoveSmall.ToString()].speed != -animationSpeedRatio) {
+			animation[AnimationEnum.MoveSmall.ToString()].speed = -animationSpeedRatio;
+			animation.CrossFade(AnimationEnum.MoveSmall.ToString(),0.1f);
+			curRound = 1;
+		}else{
+			curRound =(int)StartNormalizedTime;
+		}
+	}
+	public override void ExitState (){
+		canChangeState = false;
+		isMoveSmall = true;
+	}
+	public override void ExcuteState(){
+		if (isMoveSmall) {
+			float time = animation[AnimationEnum.MoveSmall.ToString()].normalizedTime;
+			float unitTime = 1+animation[AnimationEnum.MoveSmall.ToString()].normalizedTime % 1;
+			if (StartNormalizedTime-time > moveSmallDetectNormalizedTime && unitTime<moveSmallNormalizedTime && isPressed) {
+				//speed 改变
+				animation[AnimationEnum.MoveBig.ToString()].speed = -moveBigAnimationSpeed;
+				animation.CrossFade(AnimationEnum.MoveBig.ToString(),0.2f);
+				canChangeState = true;
+				isMoveSmall = false;
+			}else if (!animation.IsPlaying(AnimationEnum.MoveSmall.ToString()) || (unitTime<moveSmallNormalizedTime && (int)time<curRound)  ){
+				canChangeState = true;
+			}
+			if (isPlayer) {
+				transform.Translate(Vector3.left*Time.fixedDeltaTime * curve.Evaluate(time)*moveSpeed,Space.World);
+			}else{
+				transform.Translate(Vector3.right*Time.fixedDeltaTime * curve.Evaluate(time)*moveSpeed,Space.World);
+			}
+			if (!animation.IsPlaying(AnimationEnum.MoveSmall.ToString())||animation[AnimationEnum.MoveSmall.ToString()].speed != -animationSpeedRatio) {
+				animation[AnimationEnum.MoveSmall.ToString()].speed = -animationSpeedRatio;
+				animation[AnimationEnum.MoveSmall.ToString()].normalizedTime = lastFrame_Small_NormalizedTime + deltaNormalizedTime;
+				animation.CrossFade(AnimationEnum.MoveSmall.ToString());
+			} else {
+				deltaNormalizedTime = time - lastFrame_Small_NormalizedTime;
+				lastFrame_Small_NormalizedTime = time;
+			}
+		}else {//big step
+			float time = animation[AnimationEnum.MoveBig.ToString()].normalizedTime %1;
+			//关联，speed变动会导致transform移动错误
+			if (isPlayer) {
+				transform.Translate(Vector3.left*Time.fixedDeltaTime * curve_2.Evaluate(-time) *moveSpeed,Space.World);
+			}else{
+				transform.Translate(Vector3.right*Time.fixedDeltaTime * curve_2.Evaluate(-time) *moveSpeed,Space.World);
+			}
+		}
+
+	}
+	protected override void InitiateStateName (){
+		stateName = AnimationEnum.MoveBack.ToString();
+	}
+	public void InitiateData(Animation anima,Transform trans,bool isPlayer,AnimationCurvesManager curves){
+		animation = anima;
+		transform = trans;
+		this.isPlayer = isPlayer;
+		curve = curves.MoveSmall;
+		curve_2 = curves.MoveBig;
+	}
+	public override void SetAnimationSpeed (float extraSpeed,float modelScale){
+		moveBigAnimationSpeed = extraSpeed + 1;
+		moveSpeed = (extraSpeed + 1) * modelScale; 
+
+		animationSpeedRatio = (float)System.Math.Round(extraSpeed+ 1.3,2);
+	}
+	//曲线设计（position distance是一样的）
+	// 前面一段速度快，后面一段速度慢
+	public override void UpdateCurve (AnimationCurvesManager curves){
+		curve = curves.MoveSmall;
+		curve_2 = curves.MoveBig;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CombineObjAwake : MonoBehaviour
+{
+    void Awake()
+    {
+        StaticBatchingUtility.Combine(gameObject);
+    }
+
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class NewsAdapter : MonoBehaviour {
+
+	void Awake()
+	{
+		UIPanel panel = GetComponent<UIPanel>();
+		float width = (float)Screen.width / (float)Screen.height;
+		float standardWidth = 1.6666666f;
+		float ratio = width / standardWidth;
+
+		if (ratio < 1f)
+		{
+			// 对裁剪范围进行缩放
+			Vector4 clipRegion = panel.baseClipRegion;
+			panel.baseClipRegion = new Vector4(clipRegion.x, clipRegion.y, Mathf.Floor(clipRegion.z * ratio), clipRegion.w);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum Quality{
+	Worst = 0,
+	Low = 100,
+	Medium = 200,
+	High = 300,
+}
