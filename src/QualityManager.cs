@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public enum Quality
-{
-	High = 0,
-	Medium = 1,
-	Low = 2,
-	Worst = 100
-}
-
 public class QualityManager {
 
 	static bool hasInit;

@@ -170,6 +170,7 @@ public class EquipmentController : MVC_Controller {
 	private void SetArrowState(arrow _arrow)
 	{
 		arrowParent.SetActiveRecursively(false);
+		arrowParent.active = true;
 
 		switch (_arrow)
 		{
@@ -647,7 +648,7 @@ public class EquipmentController : MVC_Controller {
 		gemValue = gemObj.transform.Find("Gem_Label").GetComponent<UILabel>();
 		
 		equipButtonObj = backBordTrans.Find("Equip_Button").gameObject;
-		upgradeButtonObj = backBordTrans.Find("Updat\u0001e_Button").gameObject;
+		upgradeButtonObj = backBordTrans.Find("Upgrade_Button").gameObject;
 
 		guidePanel = transform.Find("Guide_Panel").gameObject;
 		upperTrans = backBordTrans.Find("UpperParent");

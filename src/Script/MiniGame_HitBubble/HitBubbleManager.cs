@@ -219,7 +219,7 @@ public class HitBubblesManager : MonoBehaviour
             curTime += Time.deltaTime;
             if(curTime >= GenerateDeltaTime)
             {
-                HitBubbleBullet bubble = bubblePool.CreateGameObject();
+                BubbleController bubble = bubblePool.CreateGameObject();
                 bubble.BubbleShow(this.bornPosition);
                 curTime = 0;
             }

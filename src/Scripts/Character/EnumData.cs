@@ -31,6 +31,24 @@ public static class AnimationName{
 	public const string Evade_Reactive = "Evade_Reactive";
 	public const string LightAttack	 = "LightAttack";
 }
+
+//状态机用的动画名(ToString()即动画片段名和状态名)
+public enum AnimationEnum{
+	Idle = 0,
+	MoveSmall,
+	MoveBig,
+	MoveForward,
+	MoveBack,
+	Block,
+	Block_Block,
+	Block_Reactive,
+	BeAttacked,
+	Retreat,
+	AttackTwice,
+	BrokenAttack,
+	Evade_Reactive,
+	LightAttack
+}
 #endregion
 
 #region battle data

@@ -183,6 +183,7 @@ public class EquipmentView : MVC_View {
 
         if(isShow)
         {
+            StarLevelParent.active = true;
             for(int i = 0 ;i < 8; i++)
             {
 

@@ -558,7 +558,7 @@ public class FightController : MVC_Controller
 
             if (model.curRound == 3 || model.curRound == 4)
             {
-                if (GameData.CurCityID < 9 && PlayerPrefsManager.GetAllLevelState(GameData.CurCityID + 1, 1) == LevelState.Locked)
+                if (GameData.CurCityID < 9 && PlayerPrefsManager.GetAllLevelState(GameData.CurCityID + 1, 1) == LevelState.Lock)
                 {
                     PlayerPrefsManager.SetAllLevelState(LevelState.AnimationShow, GameData.CurCityID + 1, 1);
                     PlayerPrefsManager.willSale_2_Show = true;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void Void_NoneHandler();
-
 public class ReactionController : MVC_Controller {
 
 	GameFinishUI gameFinishUI;

@@ -1,0 +1,225 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// 裁判：挂在战斗场景的摄像机上
+/// 每一分结束后按当前模式的规则判定：比赛继续(双方重置)，或者结束(胜/负)
+/// </summary>
+public class Judgment : MonoBehaviour
+{
+    public PlayerController playerController;
+    public EnemyController enemyController;
+    //比赛结束的那一分，角色后跳已完成(由角色设置)
+    public bool hasJumpBack;
+    //当前模式的规则
+    public Rule curRule;
+
+    private FightController fightController;
+    private MyTimer myTimer;
+    //比赛进行中：GameStart之后，到一分或比赛结束
+    private bool isPlaying;
+
+    void Start()
+    {
+        fightController = Singleton<MVC_MainController>.Instance.GetController<FightController>("FightUI");
+        myTimer = GetComponent<MyTimer>();
+        InitiateRule();
+
+        //比赛开始前双方不能行动
+        playerController.enabled = false;
+        enemyController.enabled = false;
+    }
+
+    void Update()
+    {
+        if (!isPlaying)
+        {
+            return;
+        }
+
+        bool isWin;
+        if (hasJumpBack)
+        {
+            //最后一分的后跳结束
+            curRule.IsGameDone(out isWin);
+            StartCoroutine(GameOver(isWin));
+        }
+        else if (myTimer.RemainingTime <= 0 && curRule.IsGameDone(out isWin))
+        {
+            //时间到，按比分判定
+            StartCoroutine(GameOver(isWin));
+        }
+        else if (playerController.canReset || enemyController.canReset)
+        {
+            //一分结束
+            playerController.canReset = false;
+            enemyController.canReset = false;
+
+            //限时模式得分后不重置，继续比赛
+            if (GameData.gameMode != GameMode.Time)
+            {
+                isPlaying = false;
+                myTimer.TimePause();
+                //暗屏时双方回到出生点，然后重新Ready
+                fightController.BlackBoardColorTween(fightController.ResetState);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 每一分开始(Ready之后)：双方可以行动，开始计时
+    /// </summary>
+    public void GameStart()
+    {
+        playerController.canReset = false;
+        enemyController.canReset = false;
+        playerController.enabled = true;
+        enemyController.enabled = true;
+        playerController.canPressButton = true;
+        myTimer.TimeStart();
+        isPlaying = true;
+    }
+
+    /// <summary>
+    /// 下一场比赛(锦标赛的下一轮)开始前，重置裁判和时间
+    /// </summary>
+    public void NextMatchReset()
+    {
+        isPlaying = false;
+        hasJumpBack = false;
+        myTimer.TimePause();
+        myTimer.SetLength(GameData.RegularLength);
+    }
+
+    void InitiateRule()
+    {
+        FightModel model = fightController.model;
+        switch (GameData.gameMode)
+        {
+            case GameMode.Regular:
+            default:
+                curRule = new RegularRule(model, myTimer);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// 比赛结束：双方停下播放胜负动画，然后显示结果
+    /// </summary>
+    IEnumerator GameOver(bool isWin)
+    {
+        isPlaying = false;
+        myTimer.TimePause();
+        playerController.canPressButton = false;
+        playerController.enabled = false;
+        enemyController.enabled = false;
+        fightController.UITweenShow(false);
+
+        playerController.ChangeGameFinishAnimation(isWin);
+        enemyController.ChangeGameFinishAnimation(!isWin);
+        yield return 0;
+        while (!playerController.IsGameFinishAnimationDone || !enemyController.IsGameFinishAnimationDone)
+        {
+            yield return 0;
+        }
+
+        if (isWin)
+        {
+            //锦标赛的星星和开启下一个城市在FightController.Win中
+            if (GameData.gameMode != GameMode.ChampionShip)
+            {
+                GameData.ShowStarCount = curRule.StarCount();
+                if (GameData.gameMode != GameMode.Ranking && !PlayerPrefsManager.NewbieGuide_2)
+                {
+                    LevelPass();
+                }
+            }
+            fightController.Win();
+        }
+        else
+        {
+            fightController.Lose();
+        }
+    }
+
+    /// <summary>
+    /// 过关：开启下一关，星星比之前多时保存
+    /// </summary>
+    void LevelPass()
+    {
+        if (GameData.Level < 6 && PlayerPrefsManager.GetAllLevelState(GameData.CurCityID, GameData.Level + 1) == LevelState.Lock)
+        {
+            PlayerPrefsManager.SetAllLevelState(LevelState.AnimationShow, GameData.CurCityID, GameData.Level + 1);
+            //第五关过关后会出促销
+            if (GameData.Level == 5)
+            {
+                PlayerPrefsManager.willSalePassLevel_5_Show = true;
+            }
+        }
+
+        if (GameData.ShowStarCount > PlayerPrefsManager.GetLevelStarCountState(GameData.CurCityID, GameData.Level))
+        {
+            PlayerPrefsManager.SetLevelStarCountState(GameData.CurCityID, GameData.Level, GameData.ShowStarCount);
+        }
+    }
+
+    #region 规则
+    /// <summary>
+    /// 比赛规则：判定比赛是否结束，获胜时的星星(ConditionDescription)
+    /// </summary>
+    public abstract class Rule
+    {
+        protected FightModel model;
+        protected MyTimer timer;
+
+        public Rule(FightModel model, MyTimer timer)
+        {
+            this.model = model;
+            this.timer = timer;
+        }
+
+        /// <summary>
+        /// 比赛是否结束
+        /// </summary>
+        /// <param name="isWin">玩家是否获胜</param>
+        public abstract bool IsGameDone(out bool isWin);
+
+        /// <summary>
+        /// 获胜时得到的星星数
+        /// </summary>
+        public abstract int StarCount();
+    }
+
+    /// <summary>
+    /// 常规赛：先得3分获胜，时间到时比分高的获胜
+    /// 星星：3-2 一颗，3-1 两颗，3-0 三颗
+    /// </summary>
+    public class RegularRule : Rule
+    {
+        public const int WinScore = 3;
+
+        public RegularRule(FightModel model, MyTimer timer) : base(model, timer)
+        {
+        }
+
+        public override bool IsGameDone(out bool isWin)
+        {
+            isWin = model.PlayerScore > model.EnemyScore;
+            return model.PlayerScore >= WinScore || model.EnemyScore >= WinScore || timer.RemainingTime <= 0;
+        }
+
+        public override int StarCount()
+        {
+            if (model.EnemyScore == 0)
+            {
+                return 3;
+            }
+            else if (model.EnemyScore == 1)
+            {
+                return 2;
+            }
+            return 1;
+        }
+    }
+    #endregion
+}

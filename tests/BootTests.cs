@@ -1,0 +1,24 @@
+using System.IO;
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void FreshSaveBootsToTheMainMenu()
+    {
+        using (World world = new World())
+        {
+            string shown = world.Do("wait 8", "show UI Root");
+            Assert.StartsWith("scene: MainMenuScene", shown);
+            foreach (string button in new[] { "Play_Button", "Setting_Button", "Club_Button" })
+                Assert.Contains("UI Root/" + button + "\n", shown);
+            // The arena stays locked on a new save (ArenaButtonState), so its button is hidden.
+            Assert.DoesNotContain("UI Root/Ranking_Button\n", shown);
+            Assert.Equal(0, world.Static("PlayerPrefsManager", "Gold"));
+            Assert.Equal(true, world.Static("PlayerPrefsManager", "GetHaveSuit", 1));
+            Assert.Equal(1, world.Static("PlayerPrefsManager", "CurEquipSuit"));
+            Assert.Equal("AnimationShow", world.Static("PlayerPrefsManager", "GetAllLevelState", 1, 1).ToString());
+            Assert.NotEqual("", world.Static("PlayerPrefsManager", "GetRankingName", 100));
+        }
+    }
+}
