@@ -22,11 +22,57 @@ public static class Scenes
         };
         Host.Scenes[SceneName.MainMenuScene] = () =>
         {
-            Place<GameMenuUI>("UI Root");
+            GameMenuUI menu = Place<GameMenuUI>("UI Root");
             Place<RankingUI>("UI Root/Ranking_Parent");
             Place<DailyLoginUI>("UI Root/DailyLoginParent/DailyLogin_Sprite");
             Place<ClubUI>("UI Root/MiniGame_Parent");
             Place<SaleUI>("UI Root/Sale_Panel");
+            // The quit dialog's halves sit in its panel; the club's close button is the one the settings hide; the settings'
+            // yes/no toggles are radio pairs.
+            SetField(menu, "quitUpper", menu.transform.Find("Exit_Panel/quitUpper"));
+            SetField(menu, "quitDown", menu.transform.Find("Exit_Panel/quitDown"));
+            SetField(menu, "clubCloseButton", menu.transform.Find("MiniGame_Parent/Close_Button").gameObject);
+            Transform settings = menu.transform.Find("SettingParent/SettingBackGround_Sprite/Setting_Parent");
+            foreach (string toggle in new[] { "Music_Choice_Parent/Music_Yes_Toggle", "Music_Choice_Parent/Music_No_Toggle", "Push_Choice_Parent/Push_Yes_Toggle", "Push_Choice_Parent/Push_No_Toggle" })
+                settings.Find(toggle).gameObject.AddComponent<UIToggle>().group = toggle.StartsWith("Music") ? 1 : 2;
+            // The player on the menu's backboard plays its start once, then idles; a viewport camera shows it in the backboard's
+            // corners, 5 in front of the UI's camera. The ranking's challenge buttons pass their drags to the list's collider.
+            SetField(menu, "playerModel", Place<TempAnimatorController>("Player").transform);
+            UIViewport viewport = Place<UIViewport>("Model Camera");
+            viewport.sourceCamera = menu.transform.Find("Camera").GetComponent<Camera>();
+            viewport.topLeft = menu.transform.Find("Backboard/TopLeft");
+            viewport.topLeft.position = new Vector3(-1f, 1f, 5f);
+            viewport.bottomRight = menu.transform.Find("Backboard/BottomRight");
+            viewport.bottomRight.position = new Vector3(1f, -1f, 5f);
+            Transform ranking = menu.transform.Find("Ranking_Parent/Ranking_ScrollView/Ranking_Collider");
+            for (int i = 0; i < 9; i++)
+                SetField(ranking.Find("Info_Sprite_" + i + "/Chanllenge_Button").gameObject.AddComponent<SrollViewButton>(), "dragScrollView", ranking.GetComponent<UIDragScrollView>());
+            // Hidden until the menu opens them: the panels of the ranking, the daily login, the club, the settings and the quit dialog.
+            foreach (string hidden in new[] { "Ranking_Parent", "DailyLoginParent/DailyLogin_Sprite", "MiniGame_Parent", "SettingParent/SettingBackGround_Sprite", "Exit_Panel" })
+                menu.transform.Find(hidden).gameObject.SetActive(false);
+        };
+        Host.Scenes[SceneName.GameMenuScene] = () =>
+        {
+            // The map: its controller on UI Root (its view joins it at Awake), the level's information, the reward pop-up, the gold
+            // that counts up with the video button beside it, and the background that follows the screen's width.
+            GameMenuController map = Place<GameMenuController>("UI Root");
+            Place<InfomationUI>("UI Root/Information_Sprite");
+            Place<RewardPopUp>("UI Root/RewardPopUp");
+            Place<CountChange>("UI Root/UpperUI/DataShow/Gold/Gold_Label");
+            Place<Video_Button>("UI Root/UpperUI/DataShow/Video_Button");
+            Place<NewsAdapter>("UI Root/News_Panel");
+            BackGroundCameraSet background = Place<BackGroundCameraSet>("UI Root/BackGroundParent");
+            SetField(background, "targetParents", new Transform[] { background.transform });
+            // The equipment guide's own button, shown over the guide's veil.
+            Transform guideEquip = map.transform.Find("Guide_Panel/Equipment_Button");
+            SetField(map, "guideEquipButton", guideEquip.gameObject);
+            SetField(map, "guideEquipBack", guideEquip.GetComponent<UISprite>());
+            SetField(map, "guideEquipFoward", guideEquip.Find("Equipment_Sprite").GetComponent<UISprite>());
+            // Hidden until the map shows them: the level's information, the reward, the guide and the chests' descriptions.
+            foreach (string hidden in new[] { "Information_Sprite", "RewardPopUp", "Guide_Panel" })
+                map.transform.Find(hidden).gameObject.SetActive(false);
+            for (int i = 0; i < 3; i++)
+                map.transform.Find("CityChangeMenu/Chest_" + i + "/Description_Sprite").gameObject.SetActive(false);
         };
         Host.Prefabs["Pause_Panel"] = go => go.AddComponent<PauseController>();
         Host.Prefabs["GameStart_Panel"] = go => go.AddComponent<GameStart>();
@@ -47,6 +93,7 @@ public static class Scenes
             enemyBornPoint.transform.position = Vector3.right * 1.25f;
             SetField(fightScene, "playerBornPoint", playerBornPoint.transform);
             SetField(fightScene, "enemyBornPoint", enemyBornPoint.transform);
+            Place<CombineObjAwake>("Stage");
         };
         Host.Prefabs["Player"] = go =>
         {
@@ -56,10 +103,6 @@ public static class Scenes
         Host.Prefabs["Enemy"] = go =>
         {
             Fighter(go, go.AddComponent<EnemyController>(), "EnemyBody");
-        };
-        Host.Prefabs["Pause_Panel"] = go =>
-        {
-            go.AddComponent<PauseController>();
         };
         Host.Prefabs["GameFinish_Panel"] = go =>
         {
@@ -75,7 +118,8 @@ public static class Scenes
         };
         Host.Scenes[SceneName.HitBubblesGame] = () =>
         {
-            // The manager and its UI share UI Root; the player's born point and the three tubes stand in Others, above the ground.
+            // The manager and its UI share UI Root. Others holds the player's born point and the three tubes, 5 up, so that a
+            // bubble flies about 2 s before it reaches the ground (0.2) and counts a fault.
             CameraController camera = Place<CameraController>("Main Camera");
             camera.tag = "MainCamera";
             camera.gameObject.AddComponent<Camera>();
@@ -99,9 +143,26 @@ public static class Scenes
         {
             go.AddComponent<BubbleController>();
         };
-        Host.Prefabs["GameStart_Panel"] = go =>
+        Host.Scenes[SceneName.ReactionGame] = () =>
         {
-            go.AddComponent<GameStart>();
+            // The camera carries the game's controller, as in the fight; UI Root carries the UI's (its view joins it at Awake).
+            // Others holds the player's born point. Hidden until the game shows them: the first game's reminder, the icon and the
+            // Miss, Good and Critical words.
+            ReactionGameController game = Place<ReactionGameController>("Main Camera");
+            game.tag = "MainCamera";
+            game.gameObject.AddComponent<Camera>();
+            game.gameObject.AddComponent<CameraController>();
+            GameObject uiRoot = Place<ReactionController>("UI Root").gameObject;
+            GameObject reminder = uiRoot.transform.Find("Reminder_Sprite").gameObject;
+            foreach (string hidden in new[] { "Reminder_Sprite", "GameUI/Icon_Sprite", "GameUI/Miss_Sprite", "GameUI/Good_Sprite", "GameUI/Critical_Sprite" })
+                uiRoot.transform.Find(hidden).gameObject.SetActive(false);
+            SetField(game, "UIRoot", uiRoot);
+            SetField(game, "pointParent", new GameObject("Others").transform);
+            SetField(game, "reminderObj", reminder);
+        };
+        Host.Prefabs["Player_ReactionGame"] = go =>
+        {
+            go.AddComponent<ReactionAnimator>();
         };
         Host.Scenes[SceneName.EquipmentScene] = () =>
         {
@@ -128,6 +189,10 @@ public static class Scenes
                 suitButtons[i] = equipment.transform.Find("Button_500/Suit_" + (i + 1)).GetComponent<UISprite>();
             SetField(equipment, "suitBtnSprites", suitButtons);
             Place<CountChange>("UI Root/UpUI_Parent/Data_Sprite/Gold_Sprite/Gold_Label");
+            // The guide's arrows, each swinging away from what it points at.
+            Place<ArrowTweenSet>("UI Root/Guide_Panel/ArrowsParent/Back");
+            Place<ArrowTweenSet>("UI Root/Guide_Panel/ArrowsParent/Upgrade")._dir = ArrowTweenSet.Dir.rightDown;
+            Place<ArrowTweenSet>("UI Root/Guide_Panel/ArrowsParent/UpgradeConfirm")._dir = ArrowTweenSet.Dir.rightUp;
             // Hidden until the room shows them: the skill show, its controls, the sale pop, the upgrade pop and the guide.
             skillShowModel.gameObject.SetActive(false);
             foreach (string hidden in new[] { "PlayerControll", "Sale_Panel", "Panel_1/Upgrade_PopUp", "Guide_Panel" })
@@ -140,6 +205,9 @@ public static class Scenes
             Transform data = go.transform.Find("Shop_Panel/BackGround_Parent/DataBackGround_Sprite");
             data.Find("Gems_Sprite/Value_Label").gameObject.AddComponent<CountChange>();
             data.Find("Cash_Sprite/Value_Label").gameObject.AddComponent<CountChange>();
+            // The ads-free marks of the gem and the cash packs.
+            go.transform.Find("Shop_Panel/BackGround_Parent/Diamond_Parent").gameObject.AddComponent<ADFree>();
+            go.transform.Find("Shop_Panel/BackGround_Parent/Gold_Parent").gameObject.AddComponent<ADFree>();
         };
     }
 

@@ -67,11 +67,15 @@ namespace UnityEngine
 
         public void SetActiveRecursively(bool state)
         {
+            SetActiveTree(state);
+            Host.Refresh(this);
+        }
+
+        private void SetActiveTree(bool state)
+        {
             activeSelfValue = state;
             foreach (Transform child in transform.children)
-                child.gameObject.SetActiveRecursively(state);
-            if (transform.parent == null || transform.parent.gameObject.activeSelf != state)
-                Host.Refresh(this);
+                child.gameObject.SetActiveTree(state);
         }
 
         public bool CompareTag(string tag)

@@ -433,6 +433,12 @@ namespace UnityEngine
             Input.PressKey(key);
         }
 
+        // A touch of the screen: the left mouse button is down during the next frame.
+        public static void Touch()
+        {
+            Input.SetMouse(true, Input.mousePosition);
+        }
+
         // One brief contact, as the physics reports it: enter now, stay on the next fixed step, then exit.
         public static void Trigger(GameObject target, GameObject other)
         {

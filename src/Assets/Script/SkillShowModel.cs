@@ -36,6 +36,7 @@ public class SkillShowModel : FSMController
 	{
 		gameObject.SetActiveRecursively(true);
 		weaponParent.gameObject.SetActiveRecursively(false);
+		weaponParent.gameObject.active = true;
 		weaponParent.Find(suitID.ToString()).gameObject.active = true;
 	}
 

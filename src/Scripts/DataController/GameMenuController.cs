@@ -1119,6 +1119,7 @@ public class GameMenuController : MVC_Controller
         PlayerPrefsManager.hasRate = true;
         cur_uiCamera.localPosition = default(Vector3);
         SetAnchorObjShow(true);
+        UpdateEquipmentReminderState();
         LevelControll(true);
         Platform.ShowFeatureView();
 
