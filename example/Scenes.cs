@@ -47,8 +47,9 @@ public static class Scenes
             Transform ranking = menu.transform.Find("Ranking_Parent/Ranking_ScrollView/Ranking_Collider");
             for (int i = 0; i < 9; i++)
                 SetField(ranking.Find("Info_Sprite_" + i + "/Chanllenge_Button").gameObject.AddComponent<SrollViewButton>(), "dragScrollView", ranking.GetComponent<UIDragScrollView>());
-            // Hidden until the menu opens them: the panels of the ranking, the daily login, the club, the settings and the quit dialog.
-            foreach (string hidden in new[] { "Ranking_Parent", "DailyLoginParent/DailyLogin_Sprite", "MiniGame_Parent", "SettingParent/SettingBackGround_Sprite", "Exit_Panel" })
+            // Hidden until the menu opens them: the panels of the ranking, the daily login, the club, the settings, the quit dialog
+            // and the sale.
+            foreach (string hidden in new[] { "Ranking_Parent", "DailyLoginParent/DailyLogin_Sprite", "MiniGame_Parent", "SettingParent/SettingBackGround_Sprite", "Exit_Panel", "Sale_Panel" })
                 menu.transform.Find(hidden).gameObject.SetActive(false);
         };
         Host.Scenes[SceneName.GameMenuScene] = () =>
@@ -95,6 +96,36 @@ public static class Scenes
             SetField(fightScene, "enemyBornPoint", enemyBornPoint.transform);
             Place<CombineObjAwake>("Stage");
         };
+        Host.Scenes[SceneName.GuideScene] = () =>
+        {
+            // UI Root carries the guide's controller (its model and view join it at Awake; it starts before the camera's), the
+            // camera the guide's own. The player is born between the marks it steps back past and forward past; the enemy comes in
+            // from the right. The buttons take touches on their colliders, which the guide turns off and on.
+            GameObject uiRoot = Place<NewbieGuideController>("UI Root").gameObject;
+            uiRoot.AddComponent<UIRoot>();
+            GuideSceneController guide = Place<GuideSceneController>("Main Camera");
+            guide.tag = "MainCamera";
+            guide.gameObject.AddComponent<Camera>();
+            guide.gameObject.AddComponent<CameraController>();
+            SetField(guide, "UIRootTrans", uiRoot.transform);
+            foreach (string point in new[] { "PlayerBornPoint:-2", "EnemyBornPoint:3", "MarkBackPoint:-2.5", "MarkFowardPoint:-1.5" })
+            {
+                string[] parts = point.Split(':');
+                GameObject go = new GameObject(parts[0]);
+                go.transform.position = Vector3.right * float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                SetField(guide, parts[0], go.transform);
+            }
+            Place<TrainScoreShow>("ScoreBoard");
+            Place<NewbieGuideUIAnimation>("UI Root/Reminder/Arrow");
+            // Hidden until the guide shows them: each button at its step, and the coach at the end.
+            foreach (string button in new[] { "Back_Button", "Foward_Button", "Attack_Button", "Block_Button", "Skill_Button" })
+            {
+                GameObject go = uiRoot.transform.Find("Player_Control_Panel/" + button).gameObject;
+                go.AddComponent<BoxCollider>();
+                go.SetActive(false);
+            }
+            uiRoot.transform.Find("Coach_Sprite").gameObject.SetActive(false);
+        };
         Host.Prefabs["Player"] = go =>
         {
             go.tag = "Player";
@@ -106,8 +137,16 @@ public static class Scenes
         };
         Host.Prefabs["GameFinish_Panel"] = go =>
         {
-            go.AddComponent<GameFinishUI>();
+            GameFinishUI finish = go.AddComponent<GameFinishUI>();
             go.transform.Find("NormalGameFinish_Sprite/Cash_Parent/Value_Label").gameObject.AddComponent<CountChange>();
+            // The championship's revive offer: its gem button, its no button and the video button sit in its panel.
+            Transform revive = go.transform.Find("Revive");
+            SetField(finish, "reviveBtnSprite", revive.Find("Revive_Button").GetComponent<UISprite>());
+            SetField(finish, "reviveNoBack", revive.Find("No_Button").GetComponent<UISprite>());
+            revive.Find("ReviveVideo_Button").gameObject.AddComponent<ReviveVideo_Button>();
+            // The video buttons: double the won cash, beside it; revive in the championship, beside the gems' revive.
+            go.transform.Find("NormalGameFinish_Sprite/Cash_Parent/VideoDouble_Button").gameObject.AddComponent<VideoDouble_Button>();
+            go.transform.Find("Revive/ReviveVideo_Button").gameObject.AddComponent<ReviveVideo_Button>();
         };
         Host.Prefabs["AnimationCurve"] = go =>
         {
@@ -189,6 +228,7 @@ public static class Scenes
                 suitButtons[i] = equipment.transform.Find("Button_500/Suit_" + (i + 1)).GetComponent<UISprite>();
             SetField(equipment, "suitBtnSprites", suitButtons);
             Place<CountChange>("UI Root/UpUI_Parent/Data_Sprite/Gold_Sprite/Gold_Label");
+            Place<Video_Button>("UI Root/UpUI_Parent/Data_Sprite/Video_Button");
             // The guide's arrows, each swinging away from what it points at.
             Place<ArrowTweenSet>("UI Root/Guide_Panel/ArrowsParent/Back");
             Place<ArrowTweenSet>("UI Root/Guide_Panel/ArrowsParent/Upgrade")._dir = ArrowTweenSet.Dir.rightDown;
@@ -211,9 +251,10 @@ public static class Scenes
         };
     }
 
-    // A fighter: the weapon that scores, listed in the controller's scoreDetectors, and the body collider it hits.
+    // A fighter: the weapon that scores, listed in the controller's scoreDetectors, and the body collider it hits; its idle loops.
     private static void Fighter(GameObject go, FSMController controller, string bodyTag)
     {
+        go.animation["Idle"].wrapMode = WrapMode.Loop;
         SetField(controller, "scoreDetectors", new ScoreDetector[] { go.transform.Find("Weapon").gameObject.AddComponent<ScoreDetector>() });
         GameObject body = go.transform.Find("Body").gameObject;
         body.tag = bodyTag;

@@ -96,6 +96,7 @@ public class ReactionGameTests
             Assert.Contains(GameUI + "Fault_Sprite/Label label=\"1\"", shown);
             Assert.Contains(GameUI + "Score_Sprite/Label label=\"\"", shown);
             Assert.Matches("Icon_Sprite sprite=game_(gongji|fangyu)_2\n", world.Do("wait 1.5", "show " + GameUI + "Icon_Sprite"));
+            Assert.Empty((System.Collections.IList)world.Static("UnityEngine.Host", "Errors"));
         }
     }
 
@@ -125,6 +126,7 @@ public class ReactionGameTests
             Assert.Equal(false, Field(world, "isWin"));
             Assert.Contains(Finish + "MoneyCount_Label label=\"5\"", shown);
             Assert.Equal(5, world.Static("PlayerPrefsManager", "Gold"));
+            Assert.Empty((System.Collections.IList)world.Static("UnityEngine.Host", "Errors"));
         }
     }
 

@@ -12,11 +12,11 @@ public class EventDelegate
         this.callback = callback;
     }
 
-    // Runs the delegates of a list; one may change the list, and a delegate removed by an earlier one does not run.
+    // Runs the delegates that the list holds when the event happens; one may change the list for the next time.
     internal static void Execute(List<EventDelegate> list)
     {
         foreach (EventDelegate d in list.ToArray())
-            if (list.Contains(d) && d.callback != null)
+            if (d.callback != null)
                 d.callback();
     }
 }

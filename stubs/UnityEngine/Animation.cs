@@ -1,8 +1,16 @@
-// Stand-in for Unity 4's legacy UnityEngine.Animation and AnimationState: named clips that play once, one at a time.
+// Stand-in for Unity 4's legacy UnityEngine.Animation and AnimationState: named clips that play once (or loop, as their asset
+// sets), one at a time.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Loop = 2
+    }
+
     public class AnimationState
     {
         public AnimationState()
@@ -14,6 +22,8 @@ namespace UnityEngine
         public float time { get; set; }
         public float length { get; internal set; }
         public float speed { get; set; }
+        // Set by the clip's asset: a looping clip (an idle) plays on until another is played.
+        public WrapMode wrapMode { get; set; }
 
         public float normalizedTime
         {
@@ -71,7 +81,9 @@ namespace UnityEngine
             if (playing == null)
                 return;
             playing.time += Time.deltaTime * playing.speed;
-            if (playing.time >= playing.length || playing.time < 0f)
+            if (playing.wrapMode == WrapMode.Loop)
+                playing.time -= Mathf.Floor(playing.time / playing.length) * playing.length;
+            else if (playing.time >= playing.length || playing.time < 0f)
             {
                 playing.time = playing.time < 0f ? 0f : playing.length;
                 playing = null;

@@ -96,6 +96,18 @@ public class Judgment : MonoBehaviour
         FightModel model = fightController.model;
         switch (GameData.gameMode)
         {
+            case GameMode.Time:
+                curRule = new TimeRule(model, myTimer);
+                break;
+            case GameMode.AttackOnce:
+            case GameMode.Ranking:
+                curRule = new AttackOnceRule(model, myTimer);
+                break;
+            case GameMode.ChampionShip:
+                //锦标赛每轮按常规赛判定，对手总分从第一轮算起
+                GameData.EnemyChampionScoreSum = 0;
+                curRule = new RegularRule(model, myTimer);
+                break;
             case GameMode.Regular:
             default:
                 curRule = new RegularRule(model, myTimer);
@@ -135,6 +147,13 @@ public class Judgment : MonoBehaviour
                 }
             }
             fightController.Win();
+            //金币够升级当前套装时开始升级教学(宝箱教学未完成时不开始)
+            int suit = PlayerPrefsManager.CurEquipSuit;
+            if (PlayerPrefsManager.EquipLevelUpGuideState == GuideState.Lock && PlayerPrefsManager.ChestGuideState != GuideState.Guide
+                && PlayerPrefsManager.Gold >= CSVManager.Instance.CSV_EquipmentDic[suit].UpgradeValue[PlayerPrefsManager.GetSuitLevel(suit)])
+            {
+                PlayerPrefsManager.EquipLevelUpGuideState = GuideState.Guide;
+            }
         }
         else
         {
@@ -155,6 +174,12 @@ public class Judgment : MonoBehaviour
             {
                 PlayerPrefsManager.willSalePassLevel_5_Show = true;
             }
+        }
+
+        //第三关过关后第一个宝箱可领，开始宝箱教学
+        if (GameData.Level == 3 && PlayerPrefsManager.ChestGuideState == GuideState.Lock)
+        {
+            PlayerPrefsManager.ChestGuideState = GuideState.Guide;
         }
 
         if (GameData.ShowStarCount > PlayerPrefsManager.GetLevelStarCountState(GameData.CurCityID, GameData.Level))
@@ -215,6 +240,67 @@ public class Judgment : MonoBehaviour
                 return 3;
             }
             else if (model.EnemyScore == 1)
+            {
+                return 2;
+            }
+            return 1;
+        }
+    }
+
+    /// <summary>
+    /// 限时赛：得分后不重置，时间到时领先的获胜
+    /// 星星：领先一分 一颗，两分 两颗，四分(超过TimeLimit) 三颗
+    /// </summary>
+    public class TimeRule : Rule
+    {
+        public TimeRule(FightModel model, MyTimer timer) : base(model, timer)
+        {
+        }
+
+        public override bool IsGameDone(out bool isWin)
+        {
+            isWin = model.PlayerScore > model.EnemyScore;
+            return timer.RemainingTime <= 0;
+        }
+
+        public override int StarCount()
+        {
+            int lead = model.PlayerScore - model.EnemyScore;
+            if (lead > GameData.TimeLimit)
+            {
+                return 3;
+            }
+            else if (lead >= 2)
+            {
+                return 2;
+            }
+            return 1;
+        }
+    }
+
+    /// <summary>
+    /// 一击赛(排位赛同)：得1分获胜，对手得OnceAttackLimit分或时间到则失败
+    /// 星星：用时少于10秒 三颗，少于20秒 两颗，其余 一颗
+    /// </summary>
+    public class AttackOnceRule : Rule
+    {
+        public AttackOnceRule(FightModel model, MyTimer timer) : base(model, timer)
+        {
+        }
+
+        public override bool IsGameDone(out bool isWin)
+        {
+            isWin = model.PlayerScore > 0;
+            return isWin || model.EnemyScore >= GameData.OnceAttackLimit || timer.RemainingTime <= 0;
+        }
+
+        public override int StarCount()
+        {
+            if (timer.UseTime < 10)
+            {
+                return 3;
+            }
+            else if (timer.UseTime < 20)
             {
                 return 2;
             }
