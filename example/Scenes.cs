@@ -88,6 +88,8 @@ public static class Scenes
             fightScene.gameObject.AddComponent<MyTimer>();
             fightScene.UIRoot = Place<FightController>("UI Root").transform;
             Place<ChampionshipUI>("UI Root/Championship_Panel");
+            // Hidden until a ranking fight ends: its result.
+            fightScene.UIRoot.Find("RankingFinish_Sprite").gameObject.SetActive(false);
             GameObject playerBornPoint = new GameObject("PlayerBornPoint");
             playerBornPoint.transform.position = Vector3.left * 1.25f;
             GameObject enemyBornPoint = new GameObject("EnemyBornPoint");

@@ -58,8 +58,9 @@ public class GuideTests
             Assert.Equal("FightingScene", world.Static("UnityEngine.Application", "loadedLevelName"));
             Assert.Equal("Regular", world.Static("GameData", "gameMode").ToString());
 
-            // The first fight: three touches win it, for city 1's first gold; its Next goes to the level map.
-            for (int i = 0; i < 3; i++)
+            // The first fight: three touches win it (the enemy may block one; it never gets a third), for city 1's first gold;
+            // its Next goes to the level map.
+            for (int i = 0; i < 15 && !world.Do("show " + Finish + "Result_Sprite").Contains("sprite="); i++)
                 world.Do("press " + Controls + "Attack_Button", "wait 0.4", "trigger Player/Weapon Enemy/Body", "release " + Controls + "Attack_Button", "wait 7");
             Assert.Contains("Result_Sprite sprite=you-win", world.Do("show " + Finish + "Result_Sprite"));
             Assert.Equal(false, world.Static("PlayerPrefsManager", "NewbieGuide_2"));

@@ -3,7 +3,7 @@ using System.Reflection;
 using Xunit;
 
 // The reaction mini game, started from the club's choice of difficulty. The icon asks for attack or defence; a right answer
-// scores (gold = score × the difficulty's multiple: Easy 2, Hard 5), the first fault ends the game, and so does a touch of the
+// scores (gold = score × the difficulty's multiple: Easy 2, Normal 3, Hard 5), the first fault ends the game, and so does a touch of the
 // background once it has started. 100 or more is a win.
 public class ReactionGameTests
 {
@@ -61,7 +61,7 @@ public class ReactionGameTests
             Assert.Contains("Score_Sprite/Label label=\"1\"", shown);
             Assert.Contains("MoneyValue_Label label=\"2\"", shown);
             Assert.Contains(GameUI + "Good_Sprite\n", shown);
-            Assert.Contains("sprite=game_", shown);
+            Assert.Matches("Icon_Sprite sprite=game_(gongji|fangyu)_2_1\n", shown);
             world.Do("wait 0.1");
             Field(world, "criticalProbality", 1f);
             shown = Answer(world, true);
@@ -80,6 +80,9 @@ public class ReactionGameTests
             }
             int score = (int)Field(world, "crushCount");
             Assert.True(score >= 100, "score " + score);
+            // Every 5 s the icon crosses faster, down to Easy's limit (2 s to 1.3 s).
+            float crossing = (float)Field(world, "iconRemainingTime");
+            Assert.True(crossing < 2f && crossing >= 1.3f, "crossing " + crossing);
 
             // A touch of the background ends it: a win; the panel shows the gold, which is kept.
             shown = world.Do("click " + GameUI + "BackGround_Button", "wait 3", "show UI Root");
@@ -115,8 +118,9 @@ public class ReactionGameTests
             Assert.Contains("Pause_Panel(Clone)/Continue_Button\n", shown);
             Assert.Contains(GameUI + "Fault_Sprite/Label label=\"1\"", shown);
             Assert.DoesNotContain("GameFinish_Panel(Clone)/", shown);
-            shown = world.Do("click " + GameUI + "Defence_Button", "show " + GameUI + "Fault_Sprite");
-            Assert.Contains("Label label=\"1\"", shown);
+            shown = world.Do("click " + GameUI + "Attack_Button", "click " + GameUI + "Defence_Button", "show UI Root/GameUI");
+            Assert.Contains("Score_Sprite/Label label=\"1\"", shown);
+            Assert.Contains("Fault_Sprite/Label label=\"1\"", shown);
             shown = world.Do("click UI Root/Pause_Panel(Clone)/Continue_Button", "wait 1.1", "show UI Root");
             Assert.DoesNotContain("Pause_Panel(Clone)/", shown);
             Assert.Contains(GameUI + "Fault_Sprite/Label label=\"0\"", shown);
@@ -131,17 +135,20 @@ public class ReactionGameTests
     }
 
     [Fact]
-    public void AWrongAnswerIsTheFaultThatEndsTheGameAndTheBackgroundWaitsForTheStart()
+    public void AWrongAnswerIsTheFaultThatEndsANormalGameAndTheBackgroundWaitsForTheStart()
     {
         using (World world = StartGame("normal"))
         {
             world.Do("wait 0.5", "click " + GameUI + "BackGround_Button", "wait 1.5");
+            Field(world, "criticalProbality", 0f);
+            Assert.Contains("MoneyValue_Label label=\"3\"", Answer(world, true));
+            world.Do("wait 0.1");
             string shown = Answer(world, false);
             Assert.Contains(GameUI + "Fault_Sprite/Label label=\"0\"", shown);
             Assert.Contains(GameUI + "Miss_Sprite\n", shown);
             shown = world.Do("wait 3", "show UI Root");
             Assert.Equal(false, Field(world, "isWin"));
-            Assert.Contains(Finish + "MoneyCount_Label label=\"0\"", shown);
+            Assert.Contains(Finish + "MoneyCount_Label label=\"3\"", shown);
         }
     }
 }

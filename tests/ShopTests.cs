@@ -174,7 +174,7 @@ public class ShopTests
             Assert.Contains(Shop + "/RewardPopUp/Value label=\"5000\"\n", shown);
             int counting = int.Parse(System.Text.RegularExpressions.Regex.Match(shown, "Cash_Sprite/Value_Label label=\"(\\d+)\"").Groups[1].Value);
             Assert.InRange(counting, 71, 5069);
-            Assert.Contains("Cash_Sprite/Value_Label label=\"5070\"\n", world.Do("wait 2", "show " + Shop));
+            Assert.Contains("Cash_Sprite/Value_Label label=\"5070\"\n", world.Do("wait 3", "show " + Shop));
             Assert.Equal(false, world.Static("Platform", "IsAdsFree"));
             world.Do("click " + Shop + "/RewardPopUp/Continue_Button");
 

@@ -91,6 +91,7 @@ public class ShopManager : MonoBehaviour {
                 ShowShopType(isGold);
 			} else {
 				base.gameObject.SetActiveRecursively(false);
+				base.gameObject.active = true;
                 if (E_SetButtonState != null) E_SetButtonState(true);
                 if (E_UpdateMoneyData != null) E_UpdateMoneyData();
 			}
