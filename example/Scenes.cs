@@ -231,7 +231,7 @@ public static class Scenes
             SetField(equipment, "suitBtnSprites", suitButtons);
             Place<CountChange>("UI Root/UpUI_Parent/Data_Sprite/Gold_Sprite/Gold_Label");
             Place<Video_Button>("UI Root/UpUI_Parent/Data_Sprite/Video_Button");
-            // The guide's arrows, each swinging away from what it points at.
+            // The guide's arrows and the ways they swing.
             Place<ArrowTweenSet>("UI Root/Guide_Panel/ArrowsParent/Back");
             Place<ArrowTweenSet>("UI Root/Guide_Panel/ArrowsParent/Upgrade")._dir = ArrowTweenSet.Dir.rightDown;
             Place<ArrowTweenSet>("UI Root/Guide_Panel/ArrowsParent/UpgradeConfirm")._dir = ArrowTweenSet.Dir.rightUp;

@@ -67,6 +67,7 @@ public class GuideTests
             Assert.Equal(20, world.Static("PlayerPrefsManager", "Gold"));
             world.Do("click " + Finish + "Home_Button", "wait 3");
             Assert.Equal("GameMenuScene", world.Static("UnityEngine.Application", "loadedLevelName"));
+            Assert.Empty((System.Collections.IList)world.Static("UnityEngine.Host", "Errors"));
         }
 
         // From then on, Play goes to the level map (past the daily login that a player no longer new gets first).

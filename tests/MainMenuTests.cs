@@ -33,11 +33,13 @@ public class MainMenuTests
         return world.Type(type).GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
     }
 
-    // Where SceneManager is going: the loading scene is up and loads this next.
+    // Where SceneManager goes: the loading scene is up, names it, and loads it on the next frame.
     private static string Target(World world)
     {
         Assert.StartsWith("scene: LoadingScene", world.Do("show"));
-        return (string)world.Type("SceneManager").GetField("targetName").GetValue(Instance(world, "SceneManager"));
+        string target = (string)world.Type("SceneManager").GetField("targetName").GetValue(Instance(world, "SceneManager"));
+        Assert.StartsWith("scene: " + target + "\n", world.Do("wait 0.1", "show"));
+        return target;
     }
 
     // The object is active; its line ends or goes on with its label or sprite.
@@ -173,8 +175,6 @@ public class MainMenuTests
             Assert.Equal("FightingScene", Target(world));
             Assert.Equal("Ranking", world.Static("GameData", "gameMode").ToString());
             Assert.Equal(48, world.Static("GameData", "rankingLevel"));
-            world.Do("wait 0.1");
-            Assert.StartsWith("scene: FightingScene", world.Do("show"));
         }
     }
 

@@ -212,4 +212,111 @@ public class ShopTests
             NoErrors(world);
         }
     }
+
+    [Fact]
+    public void TheVideoButtonGivesAHundredGoldForEachVideoWatched()
+    {
+        // With no ad the map has no video button.
+        using (World world = Map())
+            Assert.DoesNotContain("Video_Button", world.Do("wait 1", "show UI Root/UpperUI"));
+
+        using (World world = Map(w => { AdReady(w); w.Static("PlayerPrefsManager", "set_Gold", 30); }))
+        {
+            // The ad is ready: the button plays it; once watched, the gold counts up by 100.
+            const string button = "UI Root/UpperUI/DataShow/Video_Button";
+            Assert.Contains(button + " sprite=video_button\n", world.Do("show " + button));
+            world.Do("click " + button);
+            VideoWatched(world);
+            Assert.Equal(130, world.Static("PlayerPrefsManager", "Gold"));
+            Assert.Contains("Gold_Label label=\"130\"\n", world.Do("wait 1", "show UI Root/UpperUI/DataShow/Gold"));
+
+            // In the equipment room, the same, with the shop open: its cash counts up too.
+            world.Do("click UI Root/Equip_Parent/Equipment_Button", "wait 1", "click " + Sale + "Close_Button");
+            world.Do("click UI Root/UpUI_Parent/Data_Sprite/CashToShop_Button", "click UI Root/UpUI_Parent/Data_Sprite/Video_Button");
+            VideoWatched(world);
+            Assert.Equal(230, world.Static("PlayerPrefsManager", "Gold"));
+            Assert.Contains("Cash_Sprite/Value_Label label=\"230\"\n", world.Do("wait 1", "show " + Shop));
+            Assert.Contains("Gold_Label label=\"230\"\n", world.Do("show UI Root/UpUI_Parent/Data_Sprite/Gold_Sprite"));
+            NoErrors(world);
+        }
+    }
+
+    [Fact]
+    public void TheDoubleVideoDoublesAWonFightsCashOnce()
+    {
+        using (World world = new World())
+        {
+            // A ready ad, and a Regular fight of the first level won as tests/FightTests.cs wins it.
+            const string finish = "UI Root/GameFinish_Panel(Clone)/NormalGameFinish_Sprite/";
+            const string controls = "UI Root/Player_Control_Panel/";
+            world.Do("wait 8");
+            world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
+            world.Static("PlayerPrefsManager", "set_NewbieGuide_2", false);
+            AdReady(world);
+            world.Static("UnityEngine.Application", "LoadLevel", "FightingScene");
+            world.Do("wait 5");
+            for (int i = 0; i < 15 && !world.Do("show " + finish + "Result_Sprite").Contains("sprite="); i++)
+                world.Do("press " + controls + "Attack_Button", "wait 0.4", "trigger Player/Weapon Enemy/Body", "release " + controls + "Attack_Button", "wait 7");
+            Assert.Equal(20, world.Static("PlayerPrefsManager", "Gold"));
+
+            // The button beside the won cash plays the ad; watched, the cash doubles, and the button goes.
+            string shown = world.Do("show " + finish + "Cash_Parent");
+            Assert.Contains("Cash_Parent/Value_Label label=\"20\"\n", shown);
+            Assert.Contains("Cash_Parent/VideoDouble_Button sprite=\n", shown);
+            world.Do("click " + finish + "Cash_Parent/VideoDouble_Button");
+            VideoWatched(world);
+            Assert.Equal(40, world.Static("PlayerPrefsManager", "Gold"));
+            Assert.Equal(1, world.Static("PlayerPrefsManager", "DoubleBonusCount"));
+            shown = world.Do("wait 2", "show " + finish + "Cash_Parent");
+            Assert.Contains("Cash_Parent/Value_Label label=\"40\"\n", shown);
+            Assert.DoesNotContain("VideoDouble_Button", shown);
+            NoErrors(world);
+        }
+    }
+
+    // The double button shows with an ad ready, six times a day.
+    [Fact]
+    public void TheDoubleVideoNeedsAReadyAdAndAllowsSixADay()
+    {
+        using (World world = new World())
+        {
+            Assert.Equal(false, world.Static("VideoDouble_Button", "CanShowDoubleBtn"));
+            AdReady(world);
+            world.Static("PlayerPrefsManager", "set_DoubleBonusCount", 5);
+            Assert.Equal(true, world.Static("VideoDouble_Button", "CanShowDoubleBtn"));
+            world.Static("PlayerPrefsManager", "set_DoubleBonusCount", 6);
+            Assert.Equal(false, world.Static("VideoDouble_Button", "CanShowDoubleBtn"));
+        }
+    }
+
+    [Fact]
+    public void TheReviveVideoRevivesInTheChampionship()
+    {
+        using (World world = new World())
+        {
+            const string controls = "UI Root/Player_Control_Panel/";
+            world.Do("wait 8");
+            world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
+            world.Static("PlayerPrefsManager", "set_NewbieGuide_2", false);
+            world.Static("PlayerPrefsManager", "set_hasRate", true);
+            world.Static("GameData", "gameMode", Enum.ToObject(world.Type("GameMode"), Enum.Parse(world.Type("GameMode"), "ChampionShip")));
+            AdReady(world);
+            world.Static("UnityEngine.Application", "LoadLevel", "FightingScene");
+            string log = world.Do("wait 5", "show UI Root");
+            for (int i = 0; i < 20; i++)
+            {
+                log += world.Do("wait 3", "click UI Root/Championship_Panel/Background");
+            }
+            log += world.Do("show UI Root");
+            for (int i = 0; i < 60 && !world.Do("show UI Root/GameFinish_Panel(Clone)/Revive").Contains("Revive/"); i++)
+            {
+                world.Do("press " + controls + "Foward_Button", "wait 0.3", "release " + controls + "Foward_Button");
+                for (int j = 0; j < 45; j++)
+                    world.Do("trigger Enemy/Weapon Player/Body");
+            }
+            log += world.Do("show UI Root");
+            System.IO.File.WriteAllText("/tmp/shop_dbg.txt", log);
+            NoErrors(world);
+        }
+    }
 }

@@ -190,7 +190,7 @@ public class ToolsTests
 
     // The equipment guide's upgrade arrow swings 10 left and up from where it stands.
     [Fact]
-    public void TheGuidesArrowSwingsAwayFromItsButton()
+    public void TheGuidesUpgradeArrowSwingsLeftAndUp()
     {
         using (World world = new World())
         {
