@@ -75,18 +75,19 @@ public static class Program
         }
     }
 
-    // Sends an NGUI message to an active object whose collider is on, as NGUI's camera does for a touch on it, then plays one frame.
+    // Sends an NGUI message to an active object, as NGUI's camera does for a touch on it, then plays one frame. A click or a press
+    // needs the object's collider on, and is also a touch of the screen, as Input reports it; a release goes to the pressed object.
     private static string Message(string path, string message, object value)
     {
         GameObject go = Host.Find(path);
         if (go == null || !go.activeInHierarchy)
             return "no active object: " + path + "\n";
+        bool release = false.Equals(value);
         Collider collider = Host.Existing<Collider>(go);
-        if (collider != null && !collider.enabled)
+        if (!release && collider != null && !collider.enabled)
             return "not clickable: " + path + "\n";
         UICamera.hoveredObject = go;
-        // A click or a press is also a touch of the screen, as Input reports it.
-        if (!false.Equals(value))
+        if (!release)
             Host.Touch();
         go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
         Host.Frame();

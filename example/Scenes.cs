@@ -118,12 +118,13 @@ public static class Scenes
                 SetField(guide, parts[0], go.transform);
             }
             Place<TrainScoreShow>("ScoreBoard");
-            Place<NewbieGuideUIAnimation>("UI Root/Reminder/Arrow");
-            // Hidden until the guide shows them: each button at its step, and the coach at the end.
+            // Hidden until the guide shows them: each button at its step (its mark, the arrow whose texture runs, with it), and the
+            // coach at the end.
             foreach (string button in new[] { "Back_Button", "Foward_Button", "Attack_Button", "Block_Button", "Skill_Button" })
             {
                 GameObject go = uiRoot.transform.Find("Player_Control_Panel/" + button).gameObject;
                 go.AddComponent<BoxCollider>();
+                go.transform.Find("Mark").gameObject.AddComponent<NewbieGuideUIAnimation>();
                 go.SetActive(false);
             }
             uiRoot.transform.Find("Coach_Sprite").gameObject.SetActive(false);
@@ -146,9 +147,8 @@ public static class Scenes
             SetField(finish, "reviveBtnSprite", revive.Find("Revive_Button").GetComponent<UISprite>());
             SetField(finish, "reviveNoBack", revive.Find("No_Button").GetComponent<UISprite>());
             revive.Find("ReviveVideo_Button").gameObject.AddComponent<ReviveVideo_Button>();
-            // The video buttons: double the won cash, beside it; revive in the championship, beside the gems' revive.
+            // The video button that doubles the won cash, beside it.
             go.transform.Find("NormalGameFinish_Sprite/Cash_Parent/VideoDouble_Button").gameObject.AddComponent<VideoDouble_Button>();
-            go.transform.Find("Revive/ReviveVideo_Button").gameObject.AddComponent<ReviveVideo_Button>();
         };
         Host.Prefabs["AnimationCurve"] = go =>
         {

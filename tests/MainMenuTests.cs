@@ -42,6 +42,11 @@ public class MainMenuTests
         return target;
     }
 
+    private static object Muted(World world)
+    {
+        return world.Type("AudioManager").GetProperty("Mute").GetValue(Instance(world, "AudioManager"));
+    }
+
     // The object is active; its line ends or goes on with its label or sprite.
     private static bool Shown(World world, string path)
     {
@@ -61,7 +66,7 @@ public class MainMenuTests
             Assert.False(Shown(world, "UI Root/Play_Button"));
             world.Do("click " + Toggles + "Music_Choice_Parent/Music_No_Toggle", "click " + Toggles + "Push_Choice_Parent/Push_No_Toggle");
             Assert.Equal(false, world.Static("PlayerPrefsManager", "openBgm"));
-            Assert.Equal(true, world.Type("AudioManager").GetProperty("Mute").GetValue(Instance(world, "AudioManager")));
+            Assert.Equal(true, Muted(world));
             Assert.Equal(false, world.Static("PlayerPrefsManager", "openPush"));
             Assert.Equal(false, world.Static("Platform", "IsNotificationOn"));
             world.Do("click " + Settings + "/Close_Button");
@@ -70,12 +75,12 @@ public class MainMenuTests
         }
         using (World world = Menu(save))
         {
-            Assert.Equal(true, world.Type("AudioManager").GetProperty("Mute").GetValue(Instance(world, "AudioManager")));
+            Assert.Equal(true, Muted(world));
             Assert.Contains("musicOnFoward sprite=ON1", world.Do("show UI Root/musicOnFoward"));
             Assert.Contains("pushOffFoward sprite=off2", world.Do("show UI Root/pushOffFoward"));
             // Music on again, and the back key closes the panel.
             world.Do("click UI Root/Setting_Button", "click " + Toggles + "Music_Choice_Parent/Music_Yes_Toggle", "key escape");
-            Assert.Equal(false, world.Type("AudioManager").GetProperty("Mute").GetValue(Instance(world, "AudioManager")));
+            Assert.Equal(false, Muted(world));
             Assert.False(Shown(world, Settings));
             Assert.False(Shown(world, "UI Root/Exit_Panel"));
         }
@@ -184,6 +189,7 @@ public class MainMenuTests
         // The arena is open (Done) and a challenge was made just now.
         using (World world = Menu(null, "ArenaButtonState\ti\t2\n"))
         {
+            Assert.False(Shown(world, "UI Root/Ranking_Button/Reminder_Sprite"));
             world.Static("PlayerPrefsManager", "set_canChallengeRanking", false);
             SetChallengeTime(world, DateTime.Now);
             world.Do("click UI Root/Ranking_Button");

@@ -290,32 +290,36 @@ public class ShopTests
     }
 
     [Fact]
-    public void TheReviveVideoRevivesInTheChampionship()
+    public void TheReviveVideoRevivesTheLostChampionshipMatch()
     {
         using (World world = new World())
         {
-            const string controls = "UI Root/Player_Control_Panel/";
+            // A ready ad, and the championship's first match lost: the enemy scores and the clock runs out.
+            const string revive = "UI Root/GameFinish_Panel(Clone)/Revive";
             world.Do("wait 8");
             world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
             world.Static("PlayerPrefsManager", "set_NewbieGuide_2", false);
             world.Static("PlayerPrefsManager", "set_hasRate", true);
-            world.Static("GameData", "gameMode", Enum.ToObject(world.Type("GameMode"), Enum.Parse(world.Type("GameMode"), "ChampionShip")));
+            world.Static("GameData", "gameMode", Enum.Parse(world.Type("GameMode"), "ChampionShip"));
             AdReady(world);
             world.Static("UnityEngine.Application", "LoadLevel", "FightingScene");
-            string log = world.Do("wait 5", "show UI Root");
-            for (int i = 0; i < 20; i++)
-            {
-                log += world.Do("wait 3", "click UI Root/Championship_Panel/Background");
-            }
-            log += world.Do("show UI Root");
-            for (int i = 0; i < 60 && !world.Do("show UI Root/GameFinish_Panel(Clone)/Revive").Contains("Revive/"); i++)
-            {
-                world.Do("press " + controls + "Foward_Button", "wait 0.3", "release " + controls + "Foward_Button");
-                for (int j = 0; j < 45; j++)
-                    world.Do("trigger Enemy/Weapon Player/Body");
-            }
-            log += world.Do("show UI Root");
-            System.IO.File.WriteAllText("/tmp/shop_dbg.txt", log);
+            world.Do("wait 8");
+            for (int i = 0; i < 80 && !world.Do("show " + revive).Contains(revive + "/"); i++)
+                world.Do("press UI Root/Player_Control_Panel/Foward_Button", "wait 0.3", "release UI Root/Player_Control_Panel/Foward_Button", "trigger Enemy/Weapon Player/Body", "wait 3");
+
+            // The revive offer has the video button on; watched, the match starts again from 0 : 0.
+            string shown = world.Do("show " + revive);
+            Assert.Contains(revive + "/ReviveVideo_Button sprite=Down_button1\n", shown);
+            Assert.Contains(revive + "/ReviveVideo_Button/Revive_Sprite sprite=revive_1\n", shown);
+            world.Do("click " + revive + "/ReviveVideo_Button");
+            VideoWatched(world);
+            shown = world.Do("wait 1", "show UI Root");
+            Assert.DoesNotContain("GameFinish_Panel(Clone)/", shown);
+            Assert.Contains("PlayerInfo_Sprite/Score_Label label=\"0\"\n", shown);
+            Assert.Contains("EnemyInfo_Sprite/Score_Label label=\"0\"\n", shown);
+            dynamic view = world.Type("Singleton`1").MakeGenericType(world.Type("MVC_MainController")).GetProperty("Instance").GetValue(null);
+            Assert.Equal(1, view.GetView<dynamic>("FightUI").RevieTimes);
+            System.IO.File.WriteAllText("/tmp/shop_dbg.txt", world.Do("wait 10", "show UI Root"));
             NoErrors(world);
         }
     }
