@@ -308,6 +308,7 @@ public class ShopTests
                 world.Do("press UI Root/Player_Control_Panel/Foward_Button", "wait 0.3", "release UI Root/Player_Control_Panel/Foward_Button", "trigger Enemy/Weapon Player/Body", "wait 3");
 
             // The revive offer has the video button on; watched, the match starts again from 0 : 0.
+            System.IO.File.WriteAllText("/tmp/shop_dbg.txt", world.Do("show"));
             string shown = world.Do("show " + revive);
             Assert.Contains(revive + "/ReviveVideo_Button sprite=Down_button1\n", shown);
             Assert.Contains(revive + "/ReviveVideo_Button/Revive_Sprite sprite=revive_1\n", shown);
