@@ -81,9 +81,10 @@ public class FightModeTests
             Assert.Contains("Time_Label label=\"0 : 5", world.Do("show UI Root/Upper_Panel/Time_Sprite"));
             world.Static("PlayerPrefsManager", "set_Gold", 20);
 
-            // A touch after 12 s: won in less than 20 s, two stars.
+            // A touch after 12 s (the broken attack, which no block stops): won in less than 20 s, two stars.
+            world.Static("PlayerPrefsManager", "set_Skill_2_Name", "BrokenAttack");
             world.Do("wait 12");
-            Until(world, Finish + "NormalGameFinish_Sprite", 8, Touch.Take(4).Concat(new[] { "wait 2" }).ToArray());
+            Until(world, Finish + "NormalGameFinish_Sprite", 3, Touch.Select(move => move.Replace("Attack_Button", "Skill_Button").Replace("0.4", "0.55")).ToArray());
             Assert.Contains("Result_Sprite sprite=you-win", world.Do("show " + Finish + "NormalGameFinish_Sprite/Result_Sprite"));
             Assert.Contains("StarCondition_1/Condition_Label label=\"win by less than 20s\"", world.Do("show " + Finish + "NormalGameFinish_Sprite"));
             Assert.Equal(2, world.Static("PlayerPrefsManager", "GetLevelStarCountState", 1, 4));

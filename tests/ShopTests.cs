@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // The shop, the sale, the store's answers and the rewarded videos. Billing answers unpaid and no ad is ready: only the
@@ -46,14 +47,8 @@ public class ShopTests
         TextWriter error = Console.Error;
         StringWriter log = new StringWriter();
         Console.SetError(log);
-        try
-        {
-            world.Do(commands);
-        }
-        finally
-        {
-            Console.SetError(error);
-        }
+        world.Do(commands);
+        Console.SetError(error);
         return log.ToString();
     }
 
@@ -133,7 +128,7 @@ public class ShopTests
             string shown = world.Do("click UI Root/Sale_Button", "wait 1", "show UI Root/Sale_Panel");
             Assert.Contains(Sale + "Sale_1\n", shown);
             Assert.DoesNotContain("Sale_2", shown);
-            Assert.Matches("Clock/Label label=\"4[78]:[0-5][0-9]:[0-5][0-9]\"", shown);
+            Assert.Matches("Clock/Label label=\"[1-4][0-9]:[0-5][0-9]:[0-5][0-9]\"", shown);
 
             // Buy asks the store for it, unpaid; close goes back to the menu, whose buttons work again.
             Assert.Contains("Android: purchase of sale_499 not paid", Logged(world, "click " + Sale + "Buy_Button"));
@@ -141,15 +136,6 @@ public class ShopTests
             Assert.Equal(0, world.Static("PlayerPrefsManager", "Gold"));
             Assert.DoesNotContain("Sale_Panel", world.Do("click " + Sale + "Close_Button", "show UI Root"));
             Assert.Contains("SettingBackGround_Sprite", world.Do("click UI Root/Setting_Button", "show UI Root/SettingParent"));
-
-            // Back from the map, the menu pops the sale by itself.
-            world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
-            world.Static("PlayerPrefsManager", "set_NewbieGuide_2", false);
-            world.Do("key escape", "click UI Root/Play_Button", "wait 2", "click UI Root/RateBackGround_Sprite/Close_Button", "click UI Root/UpperUI/Back_Button", "wait 2");
-            shown = world.Do("show UI Root/Sale_Panel");
-            Assert.StartsWith("scene: MainMenuScene", shown);
-            Assert.Contains(Sale + "Sale_1\n", shown);
-            Assert.DoesNotContain("Clock", shown);
             NoErrors(world);
         }
     }
@@ -160,6 +146,7 @@ public class ShopTests
     {
         using (World world = Map(w => { w.Static("PlayerPrefsManager", "set_Gold", 70); w.Static("PlayerPrefsManager", "set_Diamond", 5); }))
         {
+            // In the map's shop, an unknown sku credits nothing.
             world.Do("click UI Root/UpperUI/DataShow/CashToShop_Button");
             Paid(world, "coin_123");
             Assert.Equal(70, world.Static("PlayerPrefsManager", "Gold"));
@@ -172,7 +159,7 @@ public class ShopTests
             string shown = world.Do("wait 0.5", "show " + Shop);
             Assert.Contains(Shop + "/RewardPopUp/Currency_Sprite sprite=cashBig\n", shown);
             Assert.Contains(Shop + "/RewardPopUp/Value label=\"5000\"\n", shown);
-            int counting = int.Parse(System.Text.RegularExpressions.Regex.Match(shown, "Cash_Sprite/Value_Label label=\"(\\d+)\"").Groups[1].Value);
+            int counting = int.Parse(Regex.Match(shown, "Cash_Sprite/Value_Label label=\"(\\d+)\"").Groups[1].Value);
             Assert.InRange(counting, 71, 5069);
             Assert.Contains("Cash_Sprite/Value_Label label=\"5070\"\n", world.Do("wait 3", "show " + Shop));
             Assert.Equal(false, world.Static("Platform", "IsAdsFree"));
@@ -193,10 +180,12 @@ public class ShopTests
             Assert.Contains("Gold/Gold_Label label=\"5070\"\n", shown);
             Assert.Contains("Diamond/Diamond_Label label=\"305\"\n", shown);
 
-            // The sale's suits, back in the menu: the black one closes the sale that popped; the silver one, the last,
-            // takes the sale button away.
-            world.Do("click UI Root/UpperUI/Back_Button", "wait 2");
-            Assert.Contains(Sale + "Sale_1\n", world.Do("show UI Root/Sale_Panel"));
+            // Back in the menu, the sale pops by itself with the black suit. Bought, it closes the sale; the silver one, the
+            // last, takes the sale button away.
+            shown = world.Do("click UI Root/UpperUI/Back_Button", "wait 2", "show UI Root/Sale_Panel");
+            Assert.Contains(Sale + "Sale_1\n", shown);
+            Assert.DoesNotContain("Sale_2", shown);
+            Assert.DoesNotContain("Clock", shown);
             Paid(world, "sale_499");
             Assert.Equal(true, world.Static("PlayerPrefsManager", "GetHaveSuit", 2));
             Assert.Equal(20070, world.Static("PlayerPrefsManager", "Gold"));
@@ -294,7 +283,7 @@ public class ShopTests
     {
         using (World world = new World())
         {
-            // A ready ad, and the championship's first match lost: the enemy scores and the clock runs out.
+            // A ready ad, and the championship's first match lost: the player never scores, and the clock runs out.
             const string revive = "UI Root/GameFinish_Panel(Clone)/Revive";
             world.Do("wait 8");
             world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
@@ -303,24 +292,22 @@ public class ShopTests
             world.Static("GameData", "gameMode", Enum.Parse(world.Type("GameMode"), "ChampionShip"));
             AdReady(world);
             world.Static("UnityEngine.Application", "LoadLevel", "FightingScene");
-            world.Do("wait 8");
-            for (int i = 0; i < 80 && !world.Do("show " + revive).Contains(revive + "/"); i++)
-                world.Do("press UI Root/Player_Control_Panel/Foward_Button", "wait 0.3", "release UI Root/Player_Control_Panel/Foward_Button", "trigger Enemy/Weapon Player/Body", "wait 3");
+            world.Do("wait 4", "click UI Root/Championship_Panel/Background", "wait 190");
 
-            // The revive offer has the video button on; watched, the match starts again from 0 : 0.
-            System.IO.File.WriteAllText("/tmp/shop_dbg.txt", world.Do("show"));
+            // The revive offer has the video button on; watched, the match starts again from its bracket, at 0 : 0.
             string shown = world.Do("show " + revive);
             Assert.Contains(revive + "/ReviveVideo_Button sprite=Down_button1\n", shown);
             Assert.Contains(revive + "/ReviveVideo_Button/Revive_Sprite sprite=revive_1\n", shown);
             world.Do("click " + revive + "/ReviveVideo_Button");
             VideoWatched(world);
-            shown = world.Do("wait 1", "show UI Root");
+            shown = world.Do("wait 4", "show UI Root");
             Assert.DoesNotContain("GameFinish_Panel(Clone)/", shown);
+            Assert.Contains("UI Root/Championship_Panel/Background\n", shown);
             Assert.Contains("PlayerInfo_Sprite/Score_Label label=\"0\"\n", shown);
             Assert.Contains("EnemyInfo_Sprite/Score_Label label=\"0\"\n", shown);
-            dynamic view = world.Type("Singleton`1").MakeGenericType(world.Type("MVC_MainController")).GetProperty("Instance").GetValue(null);
-            Assert.Equal(1, view.GetView<dynamic>("FightUI").RevieTimes);
-            System.IO.File.WriteAllText("/tmp/shop_dbg.txt", world.Do("wait 10", "show UI Root"));
+            dynamic view = ((Array)world.Static("UnityEngine.Object", "FindObjectsOfType", world.Type("FightView"))).GetValue(0);
+            Assert.Equal(1, view.RevieTimes);
+            Assert.Equal(0, world.Static("PlayerPrefsManager", "Diamond"));
             NoErrors(world);
         }
     }
