@@ -139,7 +139,7 @@ public class FightModeTests
             Assert.Contains(Bracket + "/1_1/Label label=\"You\"", world.Do("show " + Bracket + "/1_1"));
             world.Do("click " + Bracket, "wait 4");
             Until(world, Finish + "Revive", 60, Touched);
-            Assert.Contains("ReviveVideo_Button sprite=Down_button1", world.Do("show " + Finish + "Revive"));
+            Assert.Contains("ReviveVideo_Button sprite=Down_button1", world.Do("wait 1", "show " + Finish + "Revive"));
             world.Do("click " + Finish + "Revive/ReviveVideo_Button");
             world.Static("UnityEngine.AndroidActivity", "FinishVideo");
             Assert.Equal(1, Find(world, "UI Root", "FightController").view.RevieTimes);
