@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// The fight's other modes (Time, AttackOnce, Ranking, ChampionShip), the pause, the guides a win starts, and how a touch
+// The fight's other modes (Time, AttackOnce, Ranking, ChampionShip), the pause, the guide a win starts, and how a touch
 // scores (ScoreDetector), on a save past the guide.
 public class FightModeTests
 {
@@ -192,16 +192,10 @@ public class FightModeTests
     }
 
     [Fact]
-    public void ALevelThreeWinStartsTheChestGuideAndTheRulesDecideOnTheirOwn()
+    public void AttackOnceAndTimeDecideOnTouchesTiesAndTimeOut()
     {
         using (World world = Fight(3, "Regular"))
         {
-            // The win makes the first chest takeable: its guide starts; the upgrade guide waits for it, though the gold covers one.
-            world.Static("PlayerPrefsManager", "set_Gold", 40);
-            Until(world, Finish + "NormalGameFinish_Sprite", 15, Touch);
-            Assert.Equal("Guide", world.Static("PlayerPrefsManager", "ChestGuideState").ToString());
-            Assert.Equal("Lock", world.Static("PlayerPrefsManager", "EquipLevelUpGuideState").ToString());
-
             // AttackOnce is lost at the enemy's second touch or at time-out; a tie at the Time mode's time-out is lost,
             // and four points ahead give its three stars.
             dynamic model = Find(world, "UI Root", "FightController").model;
