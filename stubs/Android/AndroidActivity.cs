@@ -16,10 +16,6 @@ namespace UnityEngine
 
         private static bool adReady;
         private static bool videoPlaying;
-        private static bool fullScreenShowing;
-
-        // A full-screen ad is ready (to be shown when the game asks; never while ads are bought off).
-        public static bool FullScreenAdReady;
 
         // A video ad is ready, on a phone that can show them; becoming ready is announced to Platform, as the ads SDK does.
         public static bool AdReady
@@ -40,15 +36,6 @@ namespace UnityEngine
                 throw new InvalidOperationException("the game plays no video ad");
             videoPlaying = false;
             SendToPlatform("OnUnityAdsSuccess", true);
-        }
-
-        // The player closes the full-screen ad the game showed: Platform hears of it.
-        public static void CloseFullScreenAd()
-        {
-            if (!fullScreenShowing)
-                throw new InvalidOperationException("no full-screen ad is showing");
-            fullScreenShowing = false;
-            SendToPlatform("HideFullScreenSmallFromAndroid", true);
         }
 
         // As UnitySendMessage does: the message goes to the object named Platform.
@@ -104,15 +91,11 @@ namespace UnityEngine
                     Debug.Log("Android: video ad " + (adReady ? "playing" : "not ready"));
                     return null;
                 case "internalIsFulScreenSmallReady":
-                    return FullScreenAdReady && !AdsFree;
+                case "internalIsFullScreenSmallShowing":
+                    return false;
                 case "internalShowFullScreenSmall":
                 case "internalShowFullScreenExitSmall":
-                    fullScreenShowing = FullScreenAdReady && !AdsFree;
-                    return null;
-                case "internalIsFullScreenSmallShowing":
-                    return fullScreenShowing;
                 case "internalHideFullScreenSmall":
-                    fullScreenShowing = false;
                     return null;
                 case "internalIsAdsFree":
                     return AdsFree;

@@ -27,13 +27,6 @@ namespace UnityEngine
             Write(message, LogType.Error);
         }
 
-        public static void LogException(Exception exception)
-        {
-            Console.Error.WriteLine("Exception: " + exception);
-            if (Application.logCallback != null)
-                Application.logCallback(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
-        }
-
         private static void Write(object message, LogType type)
         {
             string text = message == null ? "Null" : message.ToString();

@@ -220,11 +220,6 @@ namespace UnityEngine
             return found.Length > 0 ? found[0] : null;
         }
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> found = new List<GameObject>();

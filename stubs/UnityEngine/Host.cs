@@ -13,8 +13,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
         public static readonly List<Exception> Errors = new List<Exception>();
-        public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-        public static float FrameTime = 1f / 30f;
+        internal static readonly string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+        public const float FrameTime = 1f / 30f;
         public static bool QuitRequested;
 
         private static readonly List<GameObject> objects = new List<GameObject>();

@@ -20,13 +20,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        internal Touch(TouchPhase phase, Vector2 position, Vector2 deltaPosition)
-        {
-            this.phase = phase;
-            this.position = position;
-            this.deltaPosition = deltaPosition;
-        }
-
         public TouchPhase phase { get; }
         public Vector2 position { get; }
         public Vector2 deltaPosition { get; }
@@ -75,12 +68,6 @@ namespace UnityEngine
         {
             mouseDown = down;
             mouse = pos;
-        }
-
-        // The touch is reported during the next frame.
-        internal static void AddTouch(Touch t)
-        {
-            frameTouches.Add(t);
         }
 
         internal static void EndFrame()

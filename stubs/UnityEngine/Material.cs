@@ -22,7 +22,7 @@ namespace UnityEngine
         }
 
         // The colour last set under that name; clear when none was.
-        public Color GetColor(string propertyName)
+        private Color GetColor(string propertyName)
         {
             Color color;
             colors.TryGetValue(propertyName, out color);

@@ -51,12 +51,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            invocations.Add(new Invocation { method = methodName, at = Time.time + time, repeat = -1 });
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invocations.Add(new Invocation { method = methodName, at = Time.time + time, repeat = repeatRate });
+            invocations.Add(new Invocation { method = methodName, at = Time.time + time });
         }
 
         public void CancelInvoke()
@@ -67,11 +62,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             invocations.RemoveAll(i => i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invocations.Exists(i => i.method == methodName);
         }
 
         public static void print(object message)
@@ -86,10 +76,7 @@ namespace UnityEngine
             {
                 if (i.at > Time.time || destroyed || !invocations.Contains(i))
                     continue;
-                if (i.repeat > 0)
-                    i.at += i.repeat;
-                else
-                    invocations.Remove(i);
+                invocations.Remove(i);
                 Host.Call(this, i.method, null);
             }
         }
@@ -98,7 +85,6 @@ namespace UnityEngine
         {
             public string method;
             public float at;
-            public float repeat;
         }
     }
 
@@ -127,8 +113,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public bool allowSceneActivation = true;
-        public int priority;
 
         public float progress
         {

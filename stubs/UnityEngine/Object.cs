@@ -15,11 +15,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().Name + ")";
@@ -79,12 +74,6 @@ namespace UnityEngine
         {
             if (obj != null)
                 Host.QueueDestroy(obj, Time.time + t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj != null)
-                Host.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

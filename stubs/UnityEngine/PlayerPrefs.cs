@@ -57,17 +57,6 @@ namespace UnityEngine
             Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v = Get(key, 'f');
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Get(key, 's') ?? defaultValue;
@@ -76,16 +65,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Set(key, 's', value.Replace("\t", " ").Replace("\n", " ").Replace("\r", " "));
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
         }
 
         public static void DeleteAll()
