@@ -20,10 +20,7 @@ public class FightModeTests
     // Loads the fight of city 1's level in its mode, as the map's start button leaves them.
     private static World Fight(int level, string mode)
     {
-        World world = new World();
-        world.Do("wait 8");
-        world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
-        world.Static("PlayerPrefsManager", "set_NewbieGuide_2", false);
+        World world = World.PastTheGuide();
         world.Static("GameData", "Level", level);
         world.Static("GameData", "gameMode", Enum.Parse(world.Type("GameMode"), mode));
         world.Static("UnityEngine.Application", "LoadLevel", "FightingScene");
@@ -31,17 +28,13 @@ public class FightModeTests
         return world;
     }
 
-    private static bool Shown(World world, string path)
-    {
-        return world.Do("show " + path).Contains("\n" + path);
-    }
 
     // Repeats a move until the object at the path shows.
     private static void Until(World world, string path, int times, string[] move)
     {
-        for (int i = 0; i < times && !Shown(world, path); i++)
+        for (int i = 0; i < times && !world.Shown(path); i++)
             world.Do(move);
-        Assert.True(Shown(world, path));
+        Assert.True(world.Shown(path));
     }
 
     private static dynamic Find(World world, string path, string component)
@@ -175,12 +168,12 @@ public class FightModeTests
             const string pause = "UI Root/Pause_Panel(Clone)/";
             const string clock = "show UI Root/Upper_Panel/Time_Sprite/Time_Label";
             string time = world.Do("click UI Root/Upper_Panel/Pause_Button", clock);
-            Assert.True(Shown(world, pause + "Continue_Button"));
+            Assert.True(world.Shown(pause + "Continue_Button"));
             Assert.Equal(0f, world.Static("UnityEngine.Time", "timeScale"));
             Assert.Equal(time, world.Do("wait 3", clock));
 
             world.Do("click " + pause + "Continue_Button");
-            Assert.False(Shown(world, pause + "Continue_Button"));
+            Assert.False(world.Shown(pause + "Continue_Button"));
             Assert.NotEqual(time, world.Do("wait 2", clock));
 
             // The back key pauses too; the quit button goes back to the map, where time runs again.

@@ -10,10 +10,7 @@ public class FightTests
     // and Ready run, and the clock counts down.
     private static World Fight(int city)
     {
-        World world = new World();
-        world.Do("wait 8");
-        world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
-        world.Static("PlayerPrefsManager", "set_NewbieGuide_2", false);
+        World world = World.PastTheGuide();
         world.Static("GameData", "CurCityID", city);
         world.Static("UnityEngine.Application", "LoadLevel", "FightingScene");
         world.Do("wait 5");

@@ -47,12 +47,6 @@ public class MainMenuTests
         return world.Type("AudioManager").GetProperty("Mute").GetValue(Instance(world, "AudioManager"));
     }
 
-    // The object is active; its line ends or goes on with its label or sprite.
-    private static bool Shown(World world, string path)
-    {
-        string shown = world.Do("show " + path);
-        return shown.Contains(path + "\n") || shown.Contains(path + " ");
-    }
 
     [Fact]
     public void SettingsAreSavedAndReadBackOnTheNextStart()
@@ -62,16 +56,16 @@ public class MainMenuTests
         {
             save = world.SaveFolder;
             world.Do("click UI Root/Setting_Button");
-            Assert.True(Shown(world, Toggles + "Music_Choice_Parent/Music_No_Toggle"));
-            Assert.False(Shown(world, "UI Root/Play_Button"));
+            Assert.True(world.Shown(Toggles + "Music_Choice_Parent/Music_No_Toggle"));
+            Assert.False(world.Shown("UI Root/Play_Button"));
             world.Do("click " + Toggles + "Music_Choice_Parent/Music_No_Toggle", "click " + Toggles + "Push_Choice_Parent/Push_No_Toggle");
             Assert.Equal(false, world.Static("PlayerPrefsManager", "openBgm"));
             Assert.Equal(true, Muted(world));
             Assert.Equal(false, world.Static("PlayerPrefsManager", "openPush"));
             Assert.Equal(false, world.Static("Platform", "IsNotificationOn"));
             world.Do("click " + Settings + "/Close_Button");
-            Assert.False(Shown(world, Settings));
-            Assert.True(Shown(world, "UI Root/Play_Button"));
+            Assert.False(world.Shown(Settings));
+            Assert.True(world.Shown("UI Root/Play_Button"));
         }
         using (World world = Menu(save))
         {
@@ -81,8 +75,8 @@ public class MainMenuTests
             // Music on again, and the back key closes the panel.
             world.Do("click UI Root/Setting_Button", "click " + Toggles + "Music_Choice_Parent/Music_Yes_Toggle", "key escape");
             Assert.Equal(false, Muted(world));
-            Assert.False(Shown(world, Settings));
-            Assert.False(Shown(world, "UI Root/Exit_Panel"));
+            Assert.False(world.Shown(Settings));
+            Assert.False(world.Shown("UI Root/Exit_Panel"));
         }
     }
 
@@ -92,7 +86,7 @@ public class MainMenuTests
         using (World world = Menu())
         {
             world.Do("key escape");
-            Assert.True(Shown(world, Quit + "Yes_Button"));
+            Assert.True(world.Shown(Quit + "Yes_Button"));
             TextWriter stderr = Console.Error;
             StringWriter log = new StringWriter();
             Console.SetError(log);
@@ -106,7 +100,7 @@ public class MainMenuTests
             }
             Assert.Contains("Android: internalMoreGames", log.ToString());
             world.Do("click " + Quit + "No_Button");
-            Assert.False(Shown(world, "UI Root/Exit_Panel"));
+            Assert.False(world.Shown("UI Root/Exit_Panel"));
             Assert.Equal(false, world.Static("UnityEngine.Host", "QuitRequested"));
             world.Do("key escape", "click " + Quit + "Yes_Button");
             Assert.Equal(true, world.Static("UnityEngine.Host", "QuitRequested"));
@@ -121,24 +115,24 @@ public class MainMenuTests
         {
             // A new player sees neither the panel nor its button.
             save = world.SaveFolder;
-            Assert.False(Shown(world, Daily));
-            Assert.False(Shown(world, "UI Root/DailyLogin_Button"));
+            Assert.False(world.Shown(Daily));
+            Assert.False(world.Shown("UI Root/DailyLogin_Button"));
             world.Static("PlayerPrefsManager", "set_IsNewUser", false);
         }
         using (World world = Menu(save))
         {
             // Day 1 of the cycle: 200 gold, once; then the button is off until tomorrow.
-            Assert.True(Shown(world, Daily + "/Receive_Button"));
+            Assert.True(world.Shown(Daily + "/Receive_Button"));
             world.Do("click " + Daily + "/Receive_Button");
             Assert.Equal(200, world.Static("PlayerPrefsManager", "Gold"));
             Assert.Contains("Receive_Button sprite=button2", world.Do("show " + Daily + "/Receive_Button"));
             Assert.StartsWith("not clickable", world.Do("click " + Daily + "/Receive_Button"));
             world.Do("key escape");
-            Assert.False(Shown(world, Daily));
+            Assert.False(world.Shown(Daily));
             world.Do("click UI Root/DailyLogin_Button");
             Assert.Contains("Receive_Button sprite=button2", world.Do("show " + Daily + "/Receive_Button"));
             world.Do("click " + Daily + "/Close_Button");
-            Assert.False(Shown(world, Daily));
+            Assert.False(world.Shown(Daily));
             Assert.Equal(200, world.Static("PlayerPrefsManager", "Gold"));
             // The bonus was taken yesterday.
             world.Static("UnityEngine.PlayerPrefs", "SetString", UnityEngine.AndroidActivity.BonusDateKey, DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"));
@@ -158,11 +152,11 @@ public class MainMenuTests
         // A save whose arena is open (ArenaButtonState Guide) and not yet introduced.
         using (World world = Menu(null, "ArenaButtonState\ti\t1\n"))
         {
-            Assert.True(Shown(world, "UI Root/Ranking_Button/Reminder_Sprite"));
+            Assert.True(world.Shown("UI Root/Ranking_Button/Reminder_Sprite"));
             world.Static("PlayerPrefsManager", "set_playerRanking", 50);
             world.Do("click UI Root/Ranking_Button");
             Assert.Equal("Done", world.Static("PlayerPrefsManager", "ArenaButtonState").ToString());
-            Assert.False(Shown(world, "UI Root/Ranking_Button/Reminder_Sprite"));
+            Assert.False(world.Shown("UI Root/Ranking_Button/Reminder_Sprite"));
 
             // Ranks 45 to 53; the player's own row (50) is marked and has no challenge.
             string row = world.Do("show " + Rows + "0");
@@ -175,7 +169,7 @@ public class MainMenuTests
             Assert.DoesNotContain("Chanllenge_Button", row);
 
             world.Do("key escape");
-            Assert.False(Shown(world, "UI Root/Ranking_Parent"));
+            Assert.False(world.Shown("UI Root/Ranking_Parent"));
             world.Do("click UI Root/Ranking_Button", "click " + Rows + "3/Chanllenge_Button");
             Assert.Equal("FightingScene", Target(world));
             Assert.Equal("Ranking", world.Static("GameData", "gameMode").ToString());
@@ -189,16 +183,16 @@ public class MainMenuTests
         // The arena is open (Done) and a challenge was made just now.
         using (World world = Menu(null, "ArenaButtonState\ti\t2\n"))
         {
-            Assert.False(Shown(world, "UI Root/Ranking_Button/Reminder_Sprite"));
+            Assert.False(world.Shown("UI Root/Ranking_Button/Reminder_Sprite"));
             world.Static("PlayerPrefsManager", "set_canChallengeRanking", false);
             SetChallengeTime(world, DateTime.Now);
             world.Do("click UI Root/Ranking_Button");
-            Assert.True(Shown(world, "UI Root/Ranking_Parent/TitleBackGround_Sprite/Clock_Sprite"));
+            Assert.True(world.Shown("UI Root/Ranking_Parent/TitleBackGround_Sprite/Clock_Sprite"));
             Assert.StartsWith("not clickable", world.Do("click " + Rows + "0/Chanllenge_Button"));
 
             SetChallengeTime(world, DateTime.Now.AddHours(-5));
             world.Do("wait 0.1");
-            Assert.False(Shown(world, "UI Root/Ranking_Parent/TitleBackGround_Sprite/Clock_Sprite"));
+            Assert.False(world.Shown("UI Root/Ranking_Parent/TitleBackGround_Sprite/Clock_Sprite"));
             Assert.Equal(true, world.Static("PlayerPrefsManager", "canChallengeRanking"));
             Assert.Contains("Chanllenge_Button sprite=taskButton_1", world.Do("show " + Rows + "0/Chanllenge_Button"));
         }
@@ -217,17 +211,17 @@ public class MainMenuTests
         using (World world = Menu())
         {
             world.Do("click UI Root/Club_Button");
-            Assert.True(Shown(world, Club + "/GameButtonParent"));
-            Assert.False(Shown(world, "UI Root/Play_Button"));
+            Assert.True(world.Shown(Club + "/GameButtonParent"));
+            Assert.False(world.Shown("UI Root/Play_Button"));
             world.Do("click " + Club + "/reactionBack");
-            Assert.True(Shown(world, Club + "/LevelButtonParent"));
-            Assert.False(Shown(world, Club + "/GameButtonParent"));
+            Assert.True(world.Shown(Club + "/LevelButtonParent"));
+            Assert.False(world.Shown(Club + "/GameButtonParent"));
             // Close steps out one level, then closes the club.
             world.Do("click " + Club + "/Close_Button");
-            Assert.True(Shown(world, Club + "/GameButtonParent"));
+            Assert.True(world.Shown(Club + "/GameButtonParent"));
             world.Do("click " + Club + "/Close_Button");
-            Assert.False(Shown(world, Club));
-            Assert.True(Shown(world, "UI Root/Play_Button"));
+            Assert.False(world.Shown(Club));
+            Assert.True(world.Shown("UI Root/Play_Button"));
 
             world.Do("click UI Root/Club_Button", "click " + Club + "/reactionBack", "click " + Club + "/hardBack");
             Assert.Equal("ReactionGame", Target(world));
@@ -258,21 +252,21 @@ public class MainMenuTests
         using (World world = Menu())
         {
             world.Do("click UI Root/Club_Button", "click " + Club + "/reactionBack", "click UI Root/Setting_Button");
-            Assert.False(Shown(world, Club + "/Close_Button"));
+            Assert.False(world.Shown(Club + "/Close_Button"));
             world.Do("key escape");
-            Assert.False(Shown(world, Settings));
-            Assert.True(Shown(world, Club + "/Close_Button"));
-            Assert.True(Shown(world, Club + "/LevelButtonParent"));
+            Assert.False(world.Shown(Settings));
+            Assert.True(world.Shown(Club + "/Close_Button"));
+            Assert.True(world.Shown(Club + "/LevelButtonParent"));
             world.Do("key escape");
-            Assert.True(Shown(world, Club + "/GameButtonParent"));
-            Assert.False(Shown(world, Club + "/LevelButtonParent"));
+            Assert.True(world.Shown(Club + "/GameButtonParent"));
+            Assert.False(world.Shown(Club + "/LevelButtonParent"));
             world.Do("key escape");
-            Assert.False(Shown(world, Club));
-            Assert.False(Shown(world, "UI Root/Exit_Panel"));
+            Assert.False(world.Shown(Club));
+            Assert.False(world.Shown("UI Root/Exit_Panel"));
             world.Do("key escape");
-            Assert.True(Shown(world, "UI Root/Exit_Panel"));
+            Assert.True(world.Shown("UI Root/Exit_Panel"));
             world.Do("key escape");
-            Assert.False(Shown(world, "UI Root/Exit_Panel"));
+            Assert.False(world.Shown("UI Root/Exit_Panel"));
             Assert.Equal(false, world.Static("UnityEngine.Host", "QuitRequested"));
         }
     }

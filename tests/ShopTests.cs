@@ -14,10 +14,7 @@ public class ShopTests
     // Boots a save past the newbie guide, lets the test prepare it, then goes from the main menu to the map.
     private static World Map(Action<World> prepare = null)
     {
-        World world = new World();
-        world.Do("wait 8");
-        world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
-        world.Static("PlayerPrefsManager", "set_NewbieGuide_2", false);
+        World world = World.PastTheGuide();
         if (prepare != null)
             prepare(world);
         world.Do("click UI Root/Play_Button", "wait 2", "click UI Root/RateBackGround_Sprite/Close_Button");

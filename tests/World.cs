@@ -19,6 +19,23 @@ public sealed class World : IDisposable
         program.GetMethod("Start").Invoke(null, new object[] { SaveFolder });
     }
 
+    // Boots to the main menu, then leaves the newbie guide behind, as a player past it would.
+    public static World PastTheGuide()
+    {
+        World world = new World();
+        world.Do("wait 8");
+        world.Static("PlayerPrefsManager", "set_NewbieGuide_1", false);
+        world.Static("PlayerPrefsManager", "set_NewbieGuide_2", false);
+        return world;
+    }
+
+    // The object at the path is active: its line ends, or goes on with its label or sprite.
+    public bool Shown(string path)
+    {
+        string shown = Do("show " + path);
+        return shown.Contains("\n" + path + "\n") || shown.Contains("\n" + path + " ");
+    }
+
     // Runs the example's commands, one a line, and gives what they print.
     public string Do(params string[] commands)
     {
