@@ -60,8 +60,8 @@ public static class Program
                 string[] paths = rest.Split(' ');
                 GameObject target = Host.Find(paths[0]);
                 GameObject other = paths.Length > 1 ? Host.Find(paths[1]) : null;
-                if (target == null || other == null)
-                    return "no object: " + rest + "\n";
+                if (target == null || other == null || !target.activeInHierarchy)
+                    return "no active object: " + rest + "\n";
                 Host.Trigger(target, other);
                 Host.Frame();
                 return "";
@@ -76,7 +76,8 @@ public static class Program
     }
 
     // Sends an NGUI message to an active object, as NGUI's camera does for a touch on it, then plays one frame. A click or a press
-    // needs the object's collider on, and is also a touch of the screen, as Input reports it; a release goes to the pressed object.
+    // needs the object's collider on and the object in its UI camera's view, and is also a touch of the screen on it, as Input and
+    // a touch's ray report it; a release goes to the pressed object.
     private static string Message(string path, string message, object value)
     {
         GameObject go = Host.Find(path);
@@ -84,14 +85,28 @@ public static class Program
             return "no active object: " + path + "\n";
         bool release = false.Equals(value);
         Collider collider = Host.Existing<Collider>(go);
-        if (!release && collider != null && !collider.enabled)
+        if (!release && ((collider != null && !collider.enabled) || !Seen(go)))
             return "not clickable: " + path + "\n";
         UICamera.hoveredObject = go;
         if (!release)
-            Host.Touch();
+            Host.Touch(go);
         go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
         Host.Frame();
         return "";
+    }
+
+    // A camera shows what stands within half a screen of it: where the object's root holds cameras, one of them must show it, as
+    // when the game moves its UI camera away to hide a screen.
+    private static bool Seen(GameObject go)
+    {
+        Camera[] cameras = go.transform.root.GetComponentsInChildren<Camera>();
+        foreach (Camera camera in cameras)
+        {
+            Vector3 offset = go.transform.position - camera.transform.position;
+            if (Math.Abs(offset.x) <= Screen.width / 2f && Math.Abs(offset.y) <= Screen.height / 2f)
+                return true;
+        }
+        return cameras.Length == 0;
     }
 
     private static string Show(string path)

@@ -25,13 +25,20 @@ public static class Scenes
             GameMenuUI menu = Place<GameMenuUI>("UI Root");
             Place<RankingUI>("UI Root/Ranking_Parent");
             Place<DailyLoginUI>("UI Root/DailyLoginParent/DailyLogin_Sprite");
-            Place<ClubUI>("UI Root/MiniGame_Parent");
+            ClubUI club = Place<ClubUI>("UI Root/MiniGame_Parent");
             Place<SaleUI>("UI Root/Sale_Panel");
             // The quit dialog's halves sit in its panel; the club's close button is the one the settings hide; the settings'
             // yes/no toggles are radio pairs.
             SetField(menu, "quitUpper", menu.transform.Find("Exit_Panel/quitUpper"));
             SetField(menu, "quitDown", menu.transform.Find("Exit_Panel/quitDown"));
             SetField(menu, "clubCloseButton", menu.transform.Find("MiniGame_Parent/Close_Button").gameObject);
+            // The club's game buttons and difficulty buttons, each with its icon, sit in the parents that the club turns on and off.
+            foreach (string button in new[] { "GameButtonParent/bubble", "GameButtonParent/reaction", "LevelButtonParent/easy", "LevelButtonParent/normal", "LevelButtonParent/hard" })
+            {
+                Transform back = club.transform.Find(button + "Back");
+                SetField(club, back.name, back.GetComponent<UISprite>());
+                SetField(club, back.name.Replace("Back", "Foward"), back.Find(back.name.Replace("Back", "Foward")).GetComponent<UISprite>());
+            }
             Transform settings = menu.transform.Find("SettingParent/SettingBackGround_Sprite/Setting_Parent");
             foreach (string toggle in new[] { "Music_Choice_Parent/Music_Yes_Toggle", "Music_Choice_Parent/Music_No_Toggle", "Push_Choice_Parent/Push_Yes_Toggle", "Push_Choice_Parent/Push_No_Toggle" })
                 settings.Find(toggle).gameObject.AddComponent<UIToggle>().group = toggle.StartsWith("Music") ? 1 : 2;
@@ -69,6 +76,9 @@ public static class Scenes
             SetField(map, "guideEquipButton", guideEquip.gameObject);
             SetField(map, "guideEquipBack", guideEquip.GetComponent<UISprite>());
             SetField(map, "guideEquipFoward", guideEquip.Find("Equipment_Sprite").GetComponent<UISprite>());
+            // The UI's camera, which also casts the touch's ray; the rate panel stands where the map moves it to hide the map.
+            SetField(map, "_m_Camera", map.transform.Find("Camera").GetComponent<Camera>());
+            map.transform.Find("RateBackGround_Sprite").localPosition = Vector3.down * 5000f;
             // Hidden until the map shows them: the level's information, the reward, the guide and the chests' descriptions.
             foreach (string hidden in new[] { "Information_Sprite", "RewardPopUp", "Guide_Panel" })
                 map.transform.Find(hidden).gameObject.SetActive(false);
@@ -88,8 +98,9 @@ public static class Scenes
             fightScene.gameObject.AddComponent<MyTimer>();
             fightScene.UIRoot = Place<FightController>("UI Root").transform;
             Place<ChampionshipUI>("UI Root/Championship_Panel");
-            // Hidden until a ranking fight ends: its result.
-            fightScene.UIRoot.Find("RankingFinish_Sprite").gameObject.SetActive(false);
+            // Hidden until a ranking fight ends: its result; until a championship shows them: its bracket and its rounds.
+            foreach (string hidden in new[] { "RankingFinish_Sprite", "Championship_Panel", "Round_Sprite", "FinalRound_Sprite" })
+                fightScene.UIRoot.Find(hidden).gameObject.SetActive(false);
             GameObject playerBornPoint = new GameObject("PlayerBornPoint");
             playerBornPoint.transform.position = Vector3.left * 1.25f;
             GameObject enemyBornPoint = new GameObject("EnemyBornPoint");

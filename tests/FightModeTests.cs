@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// The fight's other modes (Time, AttackOnce, Ranking, ChampionShip), the pause, the guide a win starts, and how a touch
+// The fight's other modes (Time, AttackOnce, Ranking, ChampionShip), the pause, the guides a win starts, and how a touch
 // scores (ScoreDetector), on a save past the guide.
 public class FightModeTests
 {
@@ -125,7 +125,9 @@ public class FightModeTests
     {
         using (World world = Fight(6, "ChampionShip"))
         {
+            // A save past the rate panel and the upgrade guide, which would hold the map.
             world.Static("PlayerPrefsManager", "set_hasRate", true);
+            world.Static("PlayerPrefsManager", "set_EquipLevelUpGuideState", Enum.Parse(world.Type("GuideState"), "Done"));
             world.Static("UnityEngine.AndroidActivity", "set_AdReady", true);
 
             // The bracket first; closing it starts round 1. A lost round offers the revive, here by the ready video.
@@ -157,6 +159,15 @@ public class FightModeTests
             Assert.Equal(3, world.Static("PlayerPrefsManager", "GetLevelStarCountState", 1, 6));
             Assert.Equal("AnimationShow", world.Static("PlayerPrefsManager", "GetAllLevelState", 2, 1).ToString());
             Assert.Equal(80, world.Static("PlayerPrefsManager", "Gold"));
+
+            // The first championship won opens the arena: on the main menu (past the sale it brings), its button shows with a
+            // reminder, which goes once the button is clicked.
+            world.Do("click " + Finish + "NormalGameFinish_Sprite/Home_Button", "wait 3", "click UI Root/UpperUI/Back_Button", "wait 3", "click UI Root/Sale_Panel/Sale_Popup/Close_Button");
+            Assert.True(world.Shown("UI Root/Ranking_Button/Reminder_Sprite"));
+            world.Do("click UI Root/Ranking_Button");
+            Assert.True(world.Shown("UI Root/Ranking_Parent"));
+            Assert.False(world.Shown("UI Root/Ranking_Button/Reminder_Sprite"));
+            Assert.Equal("Done", world.Static("PlayerPrefsManager", "ArenaButtonState").ToString());
         }
     }
 

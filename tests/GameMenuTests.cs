@@ -7,6 +7,7 @@ public class GameMenuTests
 {
     private const string City = "UI Root/CityChangeMenu/";
     private const string Levels = City + "LevelButton_Parent/";
+    private const string Finish = "UI Root/GameFinish_Panel(Clone)/NormalGameFinish_Sprite/";
 
     // Boots a save past the newbie guide, lets the test prepare it, then goes from the main menu to the map.
     private static World Enter(Action<World> prepare = null)
@@ -159,10 +160,18 @@ public class GameMenuTests
     [Fact]
     public void TheGuidesForceTheFirstChestOrTheEquipmentButton()
     {
-        using (World world = Enter(w => { w.Static("PlayerPrefsManager", "set_ChestGuideState", Enum.ToObject(w.Type("GuideState"), 1)); Won(w, 1, 3, 3, 3); }))
+        using (World world = Enter(w => { Won(w, 1, 3, 3); w.Static("PlayerPrefsManager", "set_Gold", 40); }))
         {
+            // Level 3 won makes the first chest takeable and starts its guide; the upgrade guide waits for it, though the gold
+            // covers one.
+            world.Do("click UI Root/RateBackGround_Sprite/Close_Button", "wait 2", "click " + Levels + "Level_3", "click UI Root/Information_Sprite/Start_Button", "wait 8");
+            for (int i = 0; i < 15 && !world.Shown(Finish + "Home_Button"); i++)
+                world.Do("press UI Root/Player_Control_Panel/Attack_Button", "wait 0.4", "trigger Player/Weapon Enemy/Body", "release UI Root/Player_Control_Panel/Attack_Button", "wait 7");
+            world.Do("click " + Finish + "Home_Button", "wait 3");
+            Assert.Equal("Guide", world.Static("PlayerPrefsManager", "ChestGuideState").ToString());
+            Assert.Equal("Lock", world.Static("PlayerPrefsManager", "EquipLevelUpGuideState").ToString());
+
             // The chest guide points at the first chest, raised on its panel; the cities, levels, shop and ways out wait.
-            world.Do("click UI Root/RateBackGround_Sprite/Close_Button", "wait 1");
             string shown = world.Do("show UI Root/Guide_Panel");
             Assert.Contains("Guide_Panel/Chest_Arrow\n", shown);
             Assert.Contains("Guide_Panel/Chest_0 sprite=Potential1\n", shown);
@@ -174,6 +183,12 @@ public class GameMenuTests
             Assert.Contains(City + "CityName_Sprite sprite=America_Label\n", shown);
             Assert.DoesNotContain("UI Root/Information_Sprite", shown);
             Assert.DoesNotContain("Shop_Panel", shown);
+
+            // A touch of the chest ends the guide and pays it, once; then the map is free.
+            world.Do("click UI Root/Guide_Panel/Chest_0", "click UI Root/RewardPopUp/Continue_Button", "click " + City + "Chest_0");
+            Assert.Equal("Done", world.Static("PlayerPrefsManager", "ChestGuideState").ToString());
+            Assert.Equal(170, world.Static("PlayerPrefsManager", "Gold"));
+            Assert.Contains("Level_Label label=\"Level 1-4\"", world.Do("wait 2", "click " + Levels + "Level_4", "show UI Root/Information_Sprite"));
         }
         using (World world = Enter(w => w.Static("PlayerPrefsManager", "set_EquipLevelUpGuideState", Enum.ToObject(w.Type("GuideState"), 1))))
         {

@@ -79,6 +79,20 @@ public class GuideTests
     }
 
     [Fact]
+    public void QuittingTheGuideGoesBackToTheMainMenuWherePlayEntersItAgain()
+    {
+        using (World world = Guide())
+        {
+            // The back key pauses the guide; its Quit goes to the main menu (past the sale it pops), not to the level map.
+            world.Do("key escape", "click UI Root/Pause_Panel(Clone)/Quit_Button", "wait 3");
+            Assert.Equal("MainMenuScene", world.Static("UnityEngine.Application", "loadedLevelName"));
+            world.Do("click UI Root/Sale_Panel/Sale_Popup/Close_Button", "click UI Root/Play_Button", "wait 3");
+            Assert.Equal("GuideScene", world.Static("UnityEngine.Application", "loadedLevelName"));
+            AtStep(world, Move, "Back_Button");
+        }
+    }
+
+    [Fact]
     public void AStepWaitsForItsOwnButton()
     {
         using (World world = Guide())

@@ -12,7 +12,7 @@ public class HitBubbleTests
     private static World StartGame()
     {
         World world = new World();
-        world.Do("wait 8", "click UI Root/Club_Button", "click UI Root/MiniGame_Parent/bubbleBack", "click UI Root/MiniGame_Parent/easyBack", "wait 3");
+        world.Do("wait 8", "click UI Root/Club_Button", "click UI Root/MiniGame_Parent/GameButtonParent/bubbleBack", "click UI Root/MiniGame_Parent/LevelButtonParent/easyBack", "wait 3");
         return world;
     }
 

@@ -10,7 +10,7 @@ public class LoadingTests
 
     private static string ToBubbles(World world)
     {
-        return world.Do("click UI Root/Club_Button", "click " + Club + "bubbleBack", "click " + Club + "easyBack", "show UI Root");
+        return world.Do("click UI Root/Club_Button", "click " + Club + "GameButtonParent/bubbleBack", "click " + Club + "LevelButtonParent/easyBack", "show UI Root");
     }
 
     // The club's bubble game and its pause's quit back to the menu, each through LoadingScene, on the day of install.

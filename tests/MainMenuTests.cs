@@ -149,14 +149,11 @@ public class MainMenuTests
     [Fact]
     public void TheRankingListsTheNamesAroundThePlayerAndChallengesOne()
     {
-        // A save whose arena is open (ArenaButtonState Guide) and not yet introduced.
-        using (World world = Menu(null, "ArenaButtonState\ti\t1\n"))
+        // A save whose arena is open (ArenaButtonState Done).
+        using (World world = Menu(null, "ArenaButtonState\ti\t2\n"))
         {
-            Assert.True(world.Shown("UI Root/Ranking_Button/Reminder_Sprite"));
             world.Static("PlayerPrefsManager", "set_playerRanking", 50);
             world.Do("click UI Root/Ranking_Button");
-            Assert.Equal("Done", world.Static("PlayerPrefsManager", "ArenaButtonState").ToString());
-            Assert.False(world.Shown("UI Root/Ranking_Button/Reminder_Sprite"));
 
             // Ranks 45 to 53; the player's own row (50) is marked and has no challenge.
             string row = world.Do("show " + Rows + "0");
@@ -213,7 +210,7 @@ public class MainMenuTests
             world.Do("click UI Root/Club_Button");
             Assert.True(world.Shown(Club + "/GameButtonParent"));
             Assert.False(world.Shown("UI Root/Play_Button"));
-            world.Do("click " + Club + "/reactionBack");
+            world.Do("click " + Club + "/GameButtonParent/reactionBack");
             Assert.True(world.Shown(Club + "/LevelButtonParent"));
             Assert.False(world.Shown(Club + "/GameButtonParent"));
             // Close steps out one level, then closes the club.
@@ -223,7 +220,7 @@ public class MainMenuTests
             Assert.False(world.Shown(Club));
             Assert.True(world.Shown("UI Root/Play_Button"));
 
-            world.Do("click UI Root/Club_Button", "click " + Club + "/reactionBack", "click " + Club + "/hardBack");
+            world.Do("click UI Root/Club_Button", "click " + Club + "/GameButtonParent/reactionBack", "click " + Club + "/LevelButtonParent/hardBack");
             Assert.Equal("ReactionGame", Target(world));
             Assert.Equal("Hard", world.Static("GameData", "MiniGameMode").ToString());
         }
@@ -251,7 +248,7 @@ public class MainMenuTests
     {
         using (World world = Menu())
         {
-            world.Do("click UI Root/Club_Button", "click " + Club + "/reactionBack", "click UI Root/Setting_Button");
+            world.Do("click UI Root/Club_Button", "click " + Club + "/GameButtonParent/reactionBack", "click UI Root/Setting_Button");
             Assert.False(world.Shown(Club + "/Close_Button"));
             world.Do("key escape");
             Assert.False(world.Shown(Settings));

@@ -14,7 +14,7 @@ public class ReactionGameTests
     private static World StartGame(string difficulty)
     {
         World world = new World();
-        world.Do("wait 8", "click UI Root/Club_Button", "click UI Root/MiniGame_Parent/reactionBack", "click UI Root/MiniGame_Parent/" + difficulty + "Back", "wait 3");
+        world.Do("wait 8", "click UI Root/Club_Button", "click UI Root/MiniGame_Parent/GameButtonParent/reactionBack", "click UI Root/MiniGame_Parent/LevelButtonParent/" + difficulty + "Back", "wait 3");
         Assert.Contains("UI Root/Reminder_Sprite\n", world.Do("show UI Root"));
         world.Do("click UI Root/Reminder_Sprite");
         return world;

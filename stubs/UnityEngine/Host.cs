@@ -64,19 +64,25 @@ namespace UnityEngine
             return objects.ToArray();
         }
 
-        // The object at a path of names from a scene root, or null.
+        // The object at a path of names from a scene root, or null; where names repeat, the first active one.
         public static GameObject Find(string path)
         {
-            string[] parts = path.Split(new char[] { '/' }, 2);
+            GameObject found = null;
             foreach (GameObject go in objects.ToArray())
-            {
-                if (go.transform.parent != null || go.name != parts[0])
-                    continue;
-                Transform t = parts.Length == 1 ? go.transform : go.transform.FindLoaded(parts[1]);
-                if (t != null)
-                    return t.gameObject;
-            }
-            return null;
+                if (go.transform.parent == null)
+                    found = FindFrom(go.transform, path.Split('/'), 0, found);
+            return found;
+        }
+
+        private static GameObject FindFrom(Transform t, string[] names, int depth, GameObject found)
+        {
+            if (t.name != names[depth] || (found != null && found.activeInHierarchy))
+                return found;
+            if (depth == names.Length - 1)
+                return found == null || t.gameObject.activeInHierarchy ? t.gameObject : found;
+            foreach (Transform child in t.children.ToArray())
+                found = FindFrom(child, names, depth + 1, found);
+            return found;
         }
 
         // The component of that type that the object holds, making none.
@@ -433,10 +439,11 @@ namespace UnityEngine
             Input.PressKey(key);
         }
 
-        // A touch of the screen: the left mouse button is down during the next frame.
-        public static void Touch()
+        // A touch of the screen on an object: the left mouse button is down during the next frame, and a touch's ray finds the object.
+        public static void Touch(GameObject touched)
         {
             Input.SetMouse(true, Input.mousePosition);
+            Input.touched = touched;
         }
 
         // One brief contact, as the physics reports it: enter now, stay on the next fixed step, then exit.

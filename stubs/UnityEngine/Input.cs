@@ -32,6 +32,9 @@ namespace UnityEngine
         private static bool mouseDown;
         private static Vector3 mouse;
 
+        // The object the host touched in this frame, for a touch's ray.
+        internal static GameObject touched;
+
         public static bool GetKeyDown(KeyCode key)
         {
             return keysDown.Contains(key);
@@ -75,6 +78,7 @@ namespace UnityEngine
             keysDown.Clear();
             frameTouches.Clear();
             mouseDown = false;
+            touched = null;
         }
     }
 }

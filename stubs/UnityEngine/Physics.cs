@@ -1,4 +1,5 @@
-// Stand-in for Unity 4's UnityEngine.Physics, Ray, RaycastHit and LayerMask: there is no physics world, so a ray finds nothing.
+// Stand-in for Unity 4's UnityEngine.Physics, Ray, RaycastHit and LayerMask: there is no physics world, so a ray finds nothing but
+// a touch's: a ray from a camera through the mouse, in a frame in which the host touched an object, hits that object's collider.
 namespace UnityEngine
 {
     public struct Ray
@@ -15,7 +16,7 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Collider collider { get; }
+        public Collider collider { get; internal set; }
         public Vector3 point { get; }
     }
 
@@ -34,6 +35,18 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             hitInfo = new RaycastHit();
+            Collider collider = Input.touched != null ? Input.touched.GetComponent<Collider>() : null;
+            if (collider == null || !collider.enabled)
+                return false;
+            foreach (Object found in Object.FindObjectsOfType(typeof(Camera)))
+            {
+                Ray ray = ((Camera)found).ScreenPointToRay(Input.mousePosition);
+                if (ray.origin == origin && ray.direction == direction.normalized)
+                {
+                    hitInfo.collider = collider;
+                    return true;
+                }
+            }
             return false;
         }
 

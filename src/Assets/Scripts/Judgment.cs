@@ -147,9 +147,15 @@ public class Judgment : MonoBehaviour
                 }
             }
             fightController.Win();
-            //金币够升级当前套装时开始升级教学
+            //第一次赢得锦标赛(开启下一个城市)时开启竞技场教学
+            if (GameData.gameMode == GameMode.ChampionShip && (fightController.model.curRound == 3 || fightController.model.curRound == 4)
+                && PlayerPrefsManager.ArenaButtonState == GuideState.Lock)
+            {
+                PlayerPrefsManager.ArenaButtonState = GuideState.Guide;
+            }
+            //金币够升级当前套装时开始升级教学(宝箱教学未完成时不开始)
             int suit = PlayerPrefsManager.CurEquipSuit;
-            if (PlayerPrefsManager.EquipLevelUpGuideState == GuideState.Lock
+            if (PlayerPrefsManager.EquipLevelUpGuideState == GuideState.Lock && PlayerPrefsManager.ChestGuideState != GuideState.Guide
                 && PlayerPrefsManager.Gold >= CSVManager.Instance.CSV_EquipmentDic[suit].UpgradeValue[PlayerPrefsManager.GetSuitLevel(suit)])
             {
                 PlayerPrefsManager.EquipLevelUpGuideState = GuideState.Guide;
@@ -174,6 +180,12 @@ public class Judgment : MonoBehaviour
             {
                 PlayerPrefsManager.willSalePassLevel_5_Show = true;
             }
+        }
+
+        //第三关过关后第一个宝箱可领，开始宝箱教学
+        if (GameData.Level == 3 && PlayerPrefsManager.ChestGuideState == GuideState.Lock)
+        {
+            PlayerPrefsManager.ChestGuideState = GuideState.Guide;
         }
 
         if (GameData.ShowStarCount > PlayerPrefsManager.GetLevelStarCountState(GameData.CurCityID, GameData.Level))

@@ -68,12 +68,13 @@ public class PauseController : MonoBehaviour
     }
 
     /// <summary>
-    /// 退出比赛：小游戏回主菜单，其余回选关界面
+    /// 退出比赛：小游戏和新手教学回主菜单，其余回选关界面
     /// </summary>
     /// <param name="button"></param>
     void QuitMethod(GameObject button)
     {
-        if (Application.loadedLevelName == SceneName.HitBubblesGame || Application.loadedLevelName == SceneName.ReactionGame)
+        if (Application.loadedLevelName == SceneName.HitBubblesGame || Application.loadedLevelName == SceneName.ReactionGame
+            || Application.loadedLevelName == SceneName.GuideScene)
         {
             Singleton<SceneManager>.Instance.LoadScene(SceneName.MainMenuScene);
         }
