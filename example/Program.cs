@@ -54,7 +54,10 @@ public static class Program
                 Host.Frame();
                 return "";
             case "wait":
-                Host.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                float seconds;
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    return "not a number of seconds: " + rest + "\n";
+                Host.Run(seconds);
                 return "";
             case "trigger":
                 string[] paths = rest.Split(' ');

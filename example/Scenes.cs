@@ -76,6 +76,8 @@ public static class Scenes
             SetField(map, "guideEquipButton", guideEquip.gameObject);
             SetField(map, "guideEquipBack", guideEquip.GetComponent<UISprite>());
             SetField(map, "guideEquipFoward", guideEquip.Find("Equipment_Sprite").GetComponent<UISprite>());
+            // The guide's veil is drawn on a layer of its own, which the chest it points at takes while it does.
+            map.transform.Find("Guide_Panel").gameObject.layer = 9;
             // The UI's camera, which also casts the touch's ray; the rate panel stands where the map moves it to hide the map.
             SetField(map, "_m_Camera", map.transform.Find("Camera").GetComponent<Camera>());
             map.transform.Find("RateBackGround_Sprite").localPosition = Vector3.down * 5000f;

@@ -79,6 +79,7 @@ public class QualityManager {
 
     public static void P()
     {
+        hasInit = true;
         if(Screen.width < 800)
         {
             currentQuality = Quality.Low;

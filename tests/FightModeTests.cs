@@ -160,9 +160,11 @@ public class FightModeTests
             Assert.Equal("AnimationShow", world.Static("PlayerPrefsManager", "GetAllLevelState", 2, 1).ToString());
             Assert.Equal(80, world.Static("PlayerPrefsManager", "Gold"));
 
-            // The first championship won opens the arena: on the main menu (past the sale it brings), its button shows with a
-            // reminder, which goes once the button is clicked.
-            world.Do("click " + Finish + "NormalGameFinish_Sprite/Home_Button", "wait 3", "click UI Root/UpperUI/Back_Button", "wait 3", "click UI Root/Sale_Panel/Sale_Popup/Close_Button");
+            // The first championship won opens the arena: on the main menu (past the second sale it brings), its button shows with
+            // a reminder, which goes once the button is clicked.
+            world.Do("click " + Finish + "NormalGameFinish_Sprite/Home_Button", "wait 3", "click UI Root/UpperUI/Back_Button", "wait 3");
+            Assert.True(world.Shown("UI Root/Sale_Panel/Sale_Popup/Sale_2"));
+            world.Do("click UI Root/Sale_Panel/Sale_Popup/Close_Button");
             Assert.True(world.Shown("UI Root/Ranking_Button/Reminder_Sprite"));
             world.Do("click UI Root/Ranking_Button");
             Assert.True(world.Shown("UI Root/Ranking_Parent"));

@@ -171,11 +171,13 @@ public class GameMenuTests
             Assert.Equal("Guide", world.Static("PlayerPrefsManager", "ChestGuideState").ToString());
             Assert.Equal("Lock", world.Static("PlayerPrefsManager", "EquipLevelUpGuideState").ToString());
 
-            // The chest guide points at the first chest, raised on its panel; the cities, levels, shop and ways out wait.
+            // The chest guide points at the first chest, raised on its panel and its layer; the cities, levels, shop and ways out wait.
             string shown = world.Do("show UI Root/Guide_Panel");
             Assert.Contains("Guide_Panel/Chest_Arrow\n", shown);
             Assert.Contains("Guide_Panel/Chest_0 sprite=Potential1\n", shown);
             Assert.DoesNotContain("Equipment", shown);
+            Assert.Equal(9, ((dynamic)world.Static("UnityEngine.Host", "Find", "UI Root/Guide_Panel/Chest_0")).layer);
+            Assert.Equal(0, ((dynamic)world.Static("UnityEngine.Host", "Find", "UI Root/Equip_Parent/Equipment_Button")).layer);
             world.Do("click " + City + "Right_Button", "click " + Levels + "Level_1", "click UI Root/UpperUI/DataShow/CashToShop_Button",
                 "click UI Root/UpperUI/Back_Button", "click UI Root/Equip_Parent/Equipment_Button", "key escape", "wait 2");
             shown = world.Do("show UI Root");
@@ -205,8 +207,10 @@ public class GameMenuTests
     [Fact]
     public void TheCitiesStopAtOneAndNine()
     {
-        using (World world = Enter())
+        using (World world = Enter(w => w.Static("PlayerPrefsManager", "SetLevelStarCountState", 9, 1, 2)))
         {
+            // The stars of the last city count in the total kept for posting.
+            Assert.Equal(2, world.Static("PlayerPrefsManager", "StarCountValue"));
             string shown = world.Do("click UI Root/RateBackGround_Sprite/Close_Button", "show " + City.TrimEnd('/'));
             Assert.DoesNotContain("Left_Button", shown);
             Assert.Contains("no active object", world.Do("click " + City + "Left_Button"));

@@ -62,7 +62,8 @@ public class ReactionGameTests
             Assert.Contains("MoneyValue_Label label=\"2\"", shown);
             Assert.Contains(GameUI + "Good_Sprite\n", shown);
             Assert.Matches("Icon_Sprite sprite=game_(gongji|fangyu)_2_1\n", shown);
-            world.Do("wait 0.1");
+            // The next icon comes at once, and stays past the answered one's break show (1 s).
+            Assert.Matches("Icon_Sprite sprite=game_(gongji|fangyu)_2\n", world.Do("wait 1.1", "show " + GameUI + "Icon_Sprite"));
             Field(world, "criticalProbality", 1f);
             shown = Answer(world, true);
             Assert.Contains("Score_Sprite/Label label=\"4\"", shown);
@@ -70,7 +71,7 @@ public class ReactionGameTests
             Assert.Contains(GameUI + "Critical_Sprite\n", shown);
             Assert.DoesNotContain(GameUI + "Good_Sprite\n", shown);
 
-            // On to 100 (the icon may hide while it still asks, so the game's own isAttackIcon says which button is right).
+            // On to 100 (the game's own isAttackIcon says which button is right).
             Field(world, "criticalProbality", 0.2f);
             for (int i = 0; i < 200 && (int)Field(world, "crushCount") < 100; i++)
             {

@@ -83,6 +83,9 @@ public class ShopTests
             Assert.DoesNotContain("Shop_Panel", shown);
             Assert.Contains("UI Root/UpperUI/DataShow/Gold/Gold_Label label=\"90\"\n", shown);
             Assert.Contains("UI Root/UpperUI/Back_Button\n", shown);
+
+            // However often the pages were switched, the back key then leaves the map.
+            Assert.StartsWith("scene: MainMenuScene", world.Do("key escape", "wait 3", "show UI Root/Play_Button"));
             NoErrors(world);
         }
     }

@@ -385,6 +385,7 @@ public class Platform : MonoBehaviour {
 
 		// Encode texture into PNG
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 
 
 		// save image

@@ -141,8 +141,9 @@ public class ShopManager : MonoBehaviour {
 		CashButtonSprite.transform.parent.Find("Close_Button").GetComponent<UISprite>().UpdateAnchors();
 		CashButtonSprite.transform.parent.Find("Close_Button").GetComponent<UISprite>().ResetAnchors();
 
+        if (!isShopShowing)
+            BackListener.PushBackMethod(() => { CloseShop(null); });
         isShopShowing = true;
-        BackListener.PushBackMethod(() => { CloseShop(null); });
         
 	}
 	
@@ -179,9 +180,9 @@ public class ShopManager : MonoBehaviour {
 	//弹框选择跳转
 	private void SkipYesBtnMethod(GameObject button) {
 		
-		SetSkipPanel(false, isGold, true);
-        
         BackListener.RemoveTopMethod();
+        
+		SetSkipPanel(false, isGold, true);
 	}
 	
 	//弹框选择取消

@@ -107,7 +107,7 @@ public class EquipmentController : MVC_Controller {
 		
 		shopManager.E_SetButtonState += delegate(bool canClick) {
 			canClickUpgradeAndCancelBtn = canClick;
-			canClickUpgradeAndCancelBtn = canClick;				
+			canClickEquipBtn = canClick;				
 		};
 		
 		shopManager.E_UpdateMoneyData += view.UpdateData;
@@ -867,7 +867,7 @@ public class EquipmentController : MVC_Controller {
 	//被裝備的話增加功能執行BTN
 	private void EquipButtonMethod(GameObject button)
 	{
-		if((curButtonState | ButtonState.upgradeAndEquip) != 0)
+		if((curButtonState & ButtonState.upgradeAndEquip) != 0)
 		{
 			PlayerPrefsManager.CurEquipSuit = model.curSuitID;
 			ChangeSuitShow(model.curSuitID);

@@ -981,7 +981,7 @@ public class GameMenuController : MVC_Controller
             target.transform.parent = guidePanelTrans;
             int newLayer = guidePanelTrans.gameObject.layer;
 
-            Transform[] allOfChild = equipmentButtonSprite.GetComponentsInChildren<Transform>();
+            Transform[] allOfChild = target.GetComponentsInChildren<Transform>();
             foreach (Transform item in allOfChild)
             {
                 item.gameObject.layer = newLayer;
@@ -991,7 +991,7 @@ public class GameMenuController : MVC_Controller
         {
             target.transform.parent = lastTrans;
 
-            Transform[] allOfChild = equipmentButtonSprite.GetComponentsInChildren<Transform>();
+            Transform[] allOfChild = target.GetComponentsInChildren<Transform>();
             foreach (Transform item in allOfChild)
             {
                 item.gameObject.layer = lastLayer;
@@ -1076,7 +1076,7 @@ public class GameMenuController : MVC_Controller
     public static void CalculateStarSumCount()
     {
         int starSum = 0;
-        for (int i = 1; i < 8; i++)
+        for (int i = 1; i < 10; i++)
 		{
 			for (int j = 1; j < 7; j++)
 			{
@@ -1148,7 +1148,7 @@ public class GameMenuController : MVC_Controller
             Platform.ToastNetCantUse();
         }
         
-        RateCloseButtonMethod(null);
+        RateCloseButtonMethod(button);
     }
 
     /// <summary>

@@ -517,8 +517,8 @@ public static class PlayerPrefsManager
     /// </summary>
     public static bool willSale_2_Show
     {
-        get { return GetBool("willSalePassLevel_5_Show"); }
-        set { SetBool("willSalePassLevel_5_Show", value); }
+        get { return GetBool("willSale_2_Show"); }
+        set { SetBool("willSale_2_Show", value); }
     }
     #endregion
 

@@ -287,7 +287,7 @@ public class EnemyController : FSMController
         {
             return true;
         }
-        else if (fightModel.EnemyScore < 2)
+        else if ((PlayerPrefsManager.NewbieGuide_1 ? newbieModel.EnemyScore : fightModel.EnemyScore) < 2)
         {
             return true;
         }

@@ -86,14 +86,14 @@ public class CSVManager
                         fieldInfoArr[j - 1].SetValue(t, int.Parse(arr[i, j]));
                         break;
                     case "float":
-                        fieldInfoArr[j - 1].SetValue(t, float.Parse(arr[i, j]));
+                        fieldInfoArr[j - 1].SetValue(t, float.Parse(arr[i, j], System.Globalization.CultureInfo.InvariantCulture));
                         break;
                     case "array":
                         string[] arrayRow = arr[i, j].Split(new string[] { ";" }, StringSplitOptions.None);
                         float[] recordRow = new float[arrayRow.Length];
                         for (int k = 0; k < recordRow.Length; k++)
                         {
-                            recordRow[k] = float.Parse(arrayRow[k]);
+                            recordRow[k] = float.Parse(arrayRow[k], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         fieldInfoArr[j - 1].SetValue(t, recordRow);
                         break;

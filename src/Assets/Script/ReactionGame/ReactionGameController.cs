@@ -252,7 +252,7 @@ public class ReactionGameController : MonoBehaviour {
         else if(index == 1){
             uiView.IconSet(3);
         }
-        StartCoroutine(delayVanishIcon());
+        StartCoroutine("delayVanishIcon");
         haveIconNow = false;
         curShowTime = 0;
 	}
@@ -274,6 +274,7 @@ public class ReactionGameController : MonoBehaviour {
 	void IconGenerate() {
         if (isGameStart && !isGameFinish && !haveIconNow) {
             if (curGenerateTime > IconGenerateDeltaTime) {
+                StopCoroutine("delayVanishIcon");
                 uiView.IconShowControll(true);
                 if (UnityEngine.Random.value > 0.5) {
                     uiView.IconSet(0);

@@ -456,8 +456,6 @@ public class FightController : MVC_Controller
             UITweenShow(true, 0);
 
         });
-        //暗屏
-        BlackBoardColorTween(championshipUI.ChampionShipShow);
     }
 
     /// <summary>

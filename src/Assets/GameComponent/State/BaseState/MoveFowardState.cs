@@ -88,7 +88,7 @@ public class MoveFowardState : BaseState {
 		moveBigAnimationSpeed = 1+extraSpeed;
 		moveSpeed = (1+extraSpeed) * modelScale;
 
-		animationSpeedRatio = (float)System.Math.Round(1+extraSpeed*1.3,2);
+		animationSpeedRatio = (float)System.Math.Round(extraSpeed+1.3,2);
 	}
 	public void InitiateData(Animation anima,Transform trans,bool isPlayer,AnimationCurvesManager curves){
 		animation = anima;

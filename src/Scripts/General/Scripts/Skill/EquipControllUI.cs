@@ -33,9 +33,9 @@ public class EquipControllUI : MonoBehaviour {
         skillSprite.MakePixelPerfect();
         defenceSprite.MakePixelPerfect();
 
-        attackSprite.transform.localScale = (Vector2.one* 0.8f);
-        defenceSprite.transform.localScale = (Vector2.one* 0.8f);
-        skillSprite.transform.localScale = (Vector2.one * 0.8f);
+        attackSprite.transform.localScale = (Vector3.one* 0.8f);
+        defenceSprite.transform.localScale = (Vector3.one* 0.8f);
+        skillSprite.transform.localScale = (Vector3.one * 0.8f);
     }
 
     public void EquiControllPanelShow(bool isShow) {

@@ -83,11 +83,11 @@ public class ReactionView : MVC_View {
     /// </summary>
     public void UpdateFaultTimes(int faultTimes) {
 		if(!missGameObject.active){
-			StartCoroutine(missShow(missRemainingTime));
+			StartCoroutine("missShow", missRemainingTime);
 		}
 		else{
 			StopCoroutine("missShow");
-			StartCoroutine(missShow(missRemainingTime));
+			StartCoroutine("missShow", missRemainingTime);
 		}
 		SetFaultTimes(faultTimes);
 	}
@@ -97,11 +97,11 @@ public class ReactionView : MVC_View {
     /// </summary>
     public void CriticalShow() {
         if (!CriticalObj.active) {
-            StartCoroutine(IECritical(missRemainingTime));
+            StartCoroutine("IECritical", missRemainingTime);
         }
         else {
             StopCoroutine("IECritical");
-            StartCoroutine(IECritical(missRemainingTime));
+            StartCoroutine("IECritical", missRemainingTime);
         }
     }
 
@@ -124,11 +124,11 @@ public class ReactionView : MVC_View {
     /// </summary>
     public void GoodSpriteShow() {
         if (!goodGameObject.active) {
-            StartCoroutine(goodShow(missRemainingTime));
+            StartCoroutine("goodShow", missRemainingTime);
         }
         else {
             StopCoroutine("goodShow");
-            StartCoroutine(goodShow(missRemainingTime));
+            StartCoroutine("goodShow", missRemainingTime);
         }
     }
 
