@@ -4,7 +4,7 @@ public class MyTimer : MonoBehaviour
 {
     public delegate void TimeHandler(int remainingTime); 
 
-    private float SetTimeValue;
+    private float totalTime;
     private float timeLength;
     private int lastTimeValue;
     private bool isPause = true;
@@ -14,7 +14,7 @@ public class MyTimer : MonoBehaviour
     {
         get
         {
-            return (int)SetTimeValue - RemainingTime;
+            return (int)totalTime - RemainingTime;
         }
     }
 
@@ -39,7 +39,7 @@ public class MyTimer : MonoBehaviour
 
     public void SetLength(float time)
     {
-        SetTimeValue = time;
+        totalTime = time;
         timeLength = time;
         lastTimeValue = RemainingTime;
     }

@@ -20,7 +20,7 @@ public class QualityManager {
 		Quality memQ = GetMemoryQuality();
 		Quality gMemQ = GetGMemoryQuality();
 
-		if((int)gMemQ < (int)memQ)
+		if(gMemQ < memQ)
 		{
 			currentQuality = memQ-100;
 		}
@@ -77,7 +77,7 @@ public class QualityManager {
 		return Quality.High;
 	}
 
-    public static void P()
+    public static void SetQualityByScreenWidth()
     {
         hasInit = true;
         if(Screen.width < 800)

@@ -6,7 +6,7 @@ public class BubbleController : MonoBehaviour
 	private bool hasTouchSomething;
 	private bool canMove;
 	private Vector3 velocityDirection;
-	private float Angel = 70f;
+	private float Angle = 70f;
 	private float velocityValue = 1f;
 	private float groundHeight = 0.2f;
 	private BubbleObjectPool pool;
@@ -92,6 +92,6 @@ public class BubbleController : MonoBehaviour
 		this.pool = pool;
 		this.playerConroller = playerConroller;
 		this.manager = manager;
-		velocityDirection = new Vector3(-1f, -Mathf.Tan(Mathf.Deg2Rad * Angel)).normalized;
+		velocityDirection = new Vector3(-1f, -Mathf.Tan(Mathf.Deg2Rad * Angle)).normalized;
 	}
 }

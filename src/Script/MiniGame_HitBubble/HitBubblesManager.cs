@@ -61,9 +61,9 @@ public class HitBubblesManager : MonoBehaviour
     /// </summary>
     public void GetScore()
     {
-        float experRandom = Random.value;
+        float criticalRoll = Random.value;
 
-        if (experRandom < criticalProbality)
+        if (criticalRoll < criticalProbality)
         {
             score+=3;
             UIController.CriticalShow();
@@ -90,7 +90,7 @@ public class HitBubblesManager : MonoBehaviour
             if(value == 0)
             {
                 isGameFinish = true;
-                GameWin();
+                GameFinish();
             }
             else
             {
@@ -103,7 +103,7 @@ public class HitBubblesManager : MonoBehaviour
     /// <summary>
     /// 游戏结束方法
     /// </summary>
-    private void GameWin()
+    private void GameFinish()
     {
         if(!isGameFinish)
         {
@@ -287,7 +287,7 @@ public class HitBubblesManager : MonoBehaviour
         {
             if (isGameStart)
             {
-                GameWin();
+                GameFinish();
             }
         };
     }

@@ -78,7 +78,7 @@ public class EnemyController : FSMController
         else
             canWin = true;
 
-        judgment = UnityEngine.Camera.main.GetComponent<Judgment>();
+        judgment = Camera.main.GetComponent<Judgment>();
     }
 
     protected override void FixedUpdate()
@@ -387,8 +387,8 @@ public class EnemyController : FSMController
         if (UnityEngine.Random.value > weightIdle)
         {
             moveRandomTime = UnityEngine.Random.Range(curBehavior.MoveRandomRange[0], curBehavior.MoveRandomRange[1]);
-            float openValue = distance / 6;
-            if (UnityEngine.Random.value < openValue)//前移
+            float moveForwardChance = distance / 6;
+            if (UnityEngine.Random.value < moveForwardChance)//前移
             {
                 curEnumState = CharactorState.MoveFoward;
                 ChangeState(stateDic["MoveForward"]);
@@ -435,8 +435,7 @@ public class EnemyController : FSMController
 
     private float DistanceCalculate()
     {
-        float distance = Vector3.Distance(playerTransform.position, transform.position);
-        return distance;
+        return Vector3.Distance(playerTransform.position, transform.position);
     }
 
     private void AttackControll()

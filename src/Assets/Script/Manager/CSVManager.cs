@@ -31,7 +31,6 @@ public class CSVManager
         }
     }
 
-    private static Dictionary<string, int> cg;
     #endregion
 
     #region 方法

@@ -33,7 +33,7 @@ public class ReactionGameController : MonoBehaviour {
 	/// <summary>
 	/// 错误次数判断依据
 	/// </summary>
-    private int faultTimes = 1;
+    private int faultTimes = GameData.ReactionFaultTimes;
 	#endregion
 	
 	#region miniGAME绑定变量
@@ -276,7 +276,7 @@ public class ReactionGameController : MonoBehaviour {
             if (curGenerateTime > IconGenerateDeltaTime) {
                 StopCoroutine("delayVanishIcon");
                 uiView.IconShowControll(true);
-                if (UnityEngine.Random.value > 0.5) {
+                if (Random.value > 0.5) {
                     uiView.IconSet(0);
                     isAttackIcon = true;
                 }

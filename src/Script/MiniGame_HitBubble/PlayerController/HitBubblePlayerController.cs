@@ -72,20 +72,20 @@ public class HitBubblePlayerController : FSMController
     private void SetPlayerProperty()
     {
         //设置地形相关（只减速）
-        float speedMultiple = transform.localScale.x ;
+        float scale = transform.localScale.x ;
         //设置角色相关
-        float speedMultiple_1 = 0.3f;
-        float speedMultiple_2 = 0.3f;
+        float attackSpeed = 0.3f;
+        float moveSpeed = 0.3f;
 
         foreach (string key in stateDic.Keys)
         {
             if (key == "Retreat" || key == "MoveBack"||key == "MoveForward")
             {
-                stateDic[key].SetAnimationSpeed(speedMultiple_2, speedMultiple);
+                stateDic[key].SetAnimationSpeed(moveSpeed, scale);
             }
             else
             {
-                stateDic[key].SetAnimationSpeed(speedMultiple_1, speedMultiple);
+                stateDic[key].SetAnimationSpeed(attackSpeed, scale);
             }
         }
     }
@@ -215,7 +215,7 @@ public class HitBubblePlayerController : FSMController
         {
             string animationClipName = isWin ? "Win" : "Lose";
             float curTime = animation[animationClipName].normalizedTime;
-            return (curTime == 0) || (curTime > 0.9f) ? true : false;
+            return (curTime == 0) || (curTime > 0.9f);
         }
        
     }

@@ -8,7 +8,7 @@ public class MoveFowardState : BaseState {
 	//是否按着状态，因为anchor点让动画迟滞了一会，所以需要多加判断
 	public bool isPressed;
 	//动作的特点是先快后慢，所以要用第二个curve还进行移动
-	public AnimationCurve curve_2;
+	public AnimationCurve moveBigCurve;
 	private float StartNormalizedTime;
 	//计算当前圈数使用
 	private int curRound;
@@ -69,9 +69,9 @@ public class MoveFowardState : BaseState {
 			float time = animation[AnimationEnum.MoveBig.ToString()].normalizedTime % 1;
 			//关联，speed变动会导致transform移动错误
 			if (isPlayer) {
-				transform.Translate(Vector3.right*Time.fixedDeltaTime * curve_2.Evaluate(time) *moveSpeed,Space.World);
+				transform.Translate(Vector3.right*Time.fixedDeltaTime * moveBigCurve.Evaluate(time) *moveSpeed,Space.World);
 			}else{
-				transform.Translate(Vector3.left*Time.fixedDeltaTime * curve_2.Evaluate(time) *moveSpeed,Space.World);
+				transform.Translate(Vector3.left*Time.fixedDeltaTime * moveBigCurve.Evaluate(time) *moveSpeed,Space.World);
 			}
 		}
 
@@ -95,10 +95,10 @@ public class MoveFowardState : BaseState {
 		transform = trans;
 		this.isPlayer = isPlayer;
 		curve = curves.MoveSmall;
-		curve_2 = curves.MoveBig;
+		moveBigCurve = curves.MoveBig;
 	}
 	public override void UpdateCurve (AnimationCurvesManager curves){
 		curve = curves.MoveSmall;
-		curve_2 = curves.MoveBig;
+		moveBigCurve = curves.MoveBig;
 	}
 }

@@ -65,17 +65,17 @@ public class ReactionView : MVC_View {
 	
      public void InitiateView(Transform UIRoot) {
 		InitiateData(UIRoot);
-        SetFaultTimes(1);
+        SetFaultTimes(GameData.ReactionFaultTimes);
 	}
 
     void InitiateData(Transform UIRoot) {
-        Transform SkillTimesParent = UIRoot.Find("GameUI");
-        scoreLabel = SkillTimesParent.Find("Score_Sprite").Find("Label").GetComponent<UILabel>();
-        faultTimesLabel = SkillTimesParent.Find("Fault_Sprite").Find("Label").GetComponent<UILabel>();
-        missGameObject = SkillTimesParent.Find("Miss_Sprite").gameObject;
-        Icon_Sprite = SkillTimesParent.Find("Icon_Sprite").GetComponent<UISprite>();
-        goodGameObject = SkillTimesParent.Find("Good_Sprite").gameObject;
-        CriticalObj = SkillTimesParent.Find("Critical_Sprite").gameObject;
+        Transform gameUI = UIRoot.Find("GameUI");
+        scoreLabel = gameUI.Find("Score_Sprite").Find("Label").GetComponent<UILabel>();
+        faultTimesLabel = gameUI.Find("Fault_Sprite").Find("Label").GetComponent<UILabel>();
+        missGameObject = gameUI.Find("Miss_Sprite").gameObject;
+        Icon_Sprite = gameUI.Find("Icon_Sprite").GetComponent<UISprite>();
+        goodGameObject = gameUI.Find("Good_Sprite").gameObject;
+        CriticalObj = gameUI.Find("Critical_Sprite").gameObject;
     }
 
     /// <summary>
