@@ -13,7 +13,7 @@ public class FirstSceneController : MonoBehaviour {
     }
 
     IEnumerator LoadSceneAsync(string name) {
-        async = Application.LoadLevelAsync(name.ToString());
+        async = Application.LoadLevelAsync(name);
         Debug.Log("异步载入开始");
         yield return new WaitForSeconds(5);
         Debug.Log("等待5秒");

@@ -90,8 +90,8 @@ public class ShopManager : MonoBehaviour {
                 ShopBackGround.SetActiveRecursively(true);
                 ShowShopType(isGold);
 			} else {
-				base.gameObject.SetActiveRecursively(false);
-				base.gameObject.active = true;
+				gameObject.SetActiveRecursively(false);
+				gameObject.active = true;
                 if (E_SetButtonState != null) E_SetButtonState(true);
                 if (E_UpdateMoneyData != null) E_UpdateMoneyData();
 			}
@@ -109,8 +109,8 @@ public class ShopManager : MonoBehaviour {
 	
 	//点击销商店,显示商店修改对应金钱数量,
 	public void CloseShop(GameObject button) {
-        base.gameObject.SetActiveRecursively(false);
-        base.gameObject.active = true;
+        gameObject.SetActiveRecursively(false);
+        gameObject.active = true;
 
         isShopShowing = false;
         if (E_SetButtonState != null) E_SetButtonState(true);

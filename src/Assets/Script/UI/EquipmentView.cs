@@ -127,7 +127,7 @@ public class EquipmentView : MVC_View {
     public void UpgradeBtnStateSet(bool isButtonShow)
     {
 
-        UpgradeBtn.gameObject.SetActiveRecursively(isButtonShow);
+        UpgradeBtn.SetActiveRecursively(isButtonShow);
         if(isButtonShow)
         {
             if(isButtonShow == true)
@@ -154,9 +154,9 @@ public class EquipmentView : MVC_View {
         }
     }
 
-    public void EquipBtnStateSet(int index)
+    public void EquipBtnStateSet(int state)
     {
-        if(index == 0)
+        if(state == EquipControllView.EquipBtnState.CHANGE)
         {
             equipBtnSprite.gameObject.SetActiveRecursively(true);
             equipBtnSprite.spriteName = "button";
@@ -164,7 +164,7 @@ public class EquipmentView : MVC_View {
             equipBtnSprite.collider.enabled = true;
             equipTextSprite.MakePixelPerfect();
         }
-        else if (index ==1)
+        else if (state == EquipControllView.EquipBtnState.EQUIP)
         {
             equipBtnSprite.gameObject.SetActiveRecursively(true);
             equipBtnSprite.spriteName = "button_2";
@@ -172,7 +172,7 @@ public class EquipmentView : MVC_View {
             equipBtnSprite.collider.enabled = false;
             equipTextSprite.MakePixelPerfect();
         }
-        else if (index == 2)
+        else if (state == EquipControllView.EquipBtnState.BUY)
         {
             equipBtnSprite.gameObject.SetActiveRecursively(false);
         }

@@ -33,7 +33,7 @@ public class FightController : MVC_Controller
     PauseController pauseController;
     string[] championShipNames = new string[7];
     string[] championShipSecondNames = new string[3];
-    string championShipThirdNames;
+    string championShipThirdName;
 
     void InitiateCameraControllerSetting()
     {
@@ -339,7 +339,7 @@ public class FightController : MVC_Controller
         switch (round)
         {
             case 1:
-                StartCoroutine(IE_CompetitionStart(view.RevieTimes == 0 ? false : true));
+                StartCoroutine(IE_CompetitionStart(view.RevieTimes != 0));
                 break;
             case 2:
                 StartCoroutine(IE_CompetitionSecondRound());
@@ -438,8 +438,8 @@ public class FightController : MVC_Controller
         {
             int ranking = UnityEngine.Random.Range(3, 5);
             championshipUI.SetThirdRoundInfo(ranking);
-            championShipThirdNames = championShipSecondNames[ranking - 2];
-            view.SetEnemyName(championShipThirdNames);
+            championShipThirdName = championShipSecondNames[ranking - 2];
+            view.SetEnemyName(championShipThirdName);
             BlackBoardColorTween(championshipUI.ChampionShipShow , delegate
             {
                 enemy.RandomEnemyCloth();
@@ -608,19 +608,19 @@ public class FightController : MVC_Controller
         switch (GameData.gameMode)
         {
             case GameMode.AttackOnce:
-                myTimer.SetLength(60);
+                myTimer.SetLength(GameData.AttackOnceLength);
                 break;
             case GameMode.Ranking:
-                myTimer.SetLength(60);
+                myTimer.SetLength(GameData.AttackOnceLength);
                 break;
             case GameMode.Time:
-                myTimer.SetLength(30);
+                myTimer.SetLength(GameData.TimeLength);
                 break;
             case GameMode.Regular:
-                myTimer.SetLength(180);
+                myTimer.SetLength(GameData.RegularLength);
                 break;
             case GameMode.ChampionShip:
-                myTimer.SetLength(180);
+                myTimer.SetLength(GameData.RegularLength);
                 break;
         }
     }

@@ -131,12 +131,12 @@ public class FightView : MVC_View {
     {
         Singleton<SceneManager>.Instance.LoadScene(SceneName.FightingScene);
     }
-    void RankingResultShow(bool isWin , int GemValue)
+    void RankingResultShow(bool isWin , int gemValue)
     {
-        rankingParent.gameObject.SetActiveRecursively(true);
+        rankingParent.SetActiveRecursively(true);
         Transform panelTrans = rankingParent.transform;
 
-        UISprite result = panelTrans.transform.Find("Result_Sprite").GetComponent<UISprite>();
+        UISprite result = panelTrans.Find("Result_Sprite").GetComponent<UISprite>();
 
         if (isWin)
         {
@@ -147,10 +147,10 @@ public class FightView : MVC_View {
             result.spriteName = "you-lose";
         }
 
-        UILabel gemValue = panelTrans.Find("Reward_Label").Find("Value_Label").GetComponent<UILabel>();
-        gemValue.text = GemValue.ToString();
-        UILabel rankingValue = panelTrans.Find("Rank_Label").Find("Ranking").GetComponent<UILabel>();
-        rankingValue.text = PlayerPrefsManager.playerRanking.ToString();
+        UILabel gemLabel = panelTrans.Find("Reward_Label").Find("Value_Label").GetComponent<UILabel>();
+        gemLabel.text = gemValue.ToString();
+        UILabel rankingLabel = panelTrans.Find("Rank_Label").Find("Ranking").GetComponent<UILabel>();
+        rankingLabel.text = PlayerPrefsManager.playerRanking.ToString();
         UIEventListener.Get(panelTrans.Find("Continue_Button").gameObject).onClick += (GameObject button) =>
         {
             GameData.isShowArena = true;
@@ -208,9 +208,9 @@ public class FightView : MVC_View {
     public void UpdateNameLabel()
     {
         playerNameLabel.text = PlayerPrefsManager.PlayerName;
-        var totalAmount = CSVManager.Instance.CSV_NameDic.Count;
-        var roundCount = Random.Range(1, totalAmount + 1);
-        enemyNameLabel.text = CSVManager.Instance.CSV_NameDic[roundCount].Name;
+        var nameCount = CSVManager.Instance.CSV_NameDic.Count;
+        var nameID = Random.Range(1, nameCount + 1);
+        enemyNameLabel.text = CSVManager.Instance.CSV_NameDic[nameID].Name;
     }
 
     #region Initiate Name & UI
@@ -271,11 +271,11 @@ public class FightView : MVC_View {
 
         if (midCall != null) midCall();
 
-        EventDelegate delegata = new EventDelegate(() =>
+        EventDelegate onFinished = new EventDelegate(() =>
         {
             if (callBack != null) callBack();
         });
-        if (callBack != null) blackBoardTween.SetOnFinished(delegata);
+        if (callBack != null) blackBoardTween.SetOnFinished(onFinished);
         blackBoardTween.PlayReverse();
     }
 
@@ -291,14 +291,14 @@ public class FightView : MVC_View {
         {
             case GameMode.AttackOnce:
             case GameMode.Ranking:
-                UpdateTime(60);
+                UpdateTime(GameData.AttackOnceLength);
                 break;
             case GameMode.Time:
-                UpdateTime(30);
+                UpdateTime(GameData.TimeLength);
                 break;
             case GameMode.Regular:
             case GameMode.ChampionShip:
-                UpdateTime(180);
+                UpdateTime(GameData.RegularLength);
                 break;
             default:
                 break;

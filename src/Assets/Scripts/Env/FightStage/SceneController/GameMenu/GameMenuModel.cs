@@ -10,21 +10,21 @@ public class GameMenuModel : MVC_Model
     {
         get
         {
-            for (int idx = 1; idx < 10; idx++)
+            for (int cityID = 1; cityID < 10; cityID++)
             {
-                for (int idy = 1; idy < 7; idy++)
+                for (int levelID = 1; levelID < 7; levelID++)
                 {
-                    if (PlayerPrefsManager.GetAllLevelState(idx, idy) == 0)
+                    if (PlayerPrefsManager.GetAllLevelState(cityID, levelID) == LevelState.Lock)
                     {
-                        if (idy == 1)
+                        if (levelID == 1)
                         {
-                            if (idx == 1)
+                            if (cityID == 1)
                                 return 1;
                             else
-                                return idx - 1;
+                                return cityID - 1;
                         }
                         else
-                            return idx;
+                            return cityID;
                     }
                 }
             }

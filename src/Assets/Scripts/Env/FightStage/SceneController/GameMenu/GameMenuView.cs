@@ -50,14 +50,14 @@ public class GameMenuView : MVC_View
 		else
 			cityNameSprite.transform.localPosition = y*Vector3.up;
 
-		float xx =  (float)(cityNameSprite.GetAtlasSprite().width/2 + 30);
+		float flagX = cityNameSprite.GetAtlasSprite().width/2 + 30;
 		y = flagSprite.transform.localPosition.y;
 
 		if (cityName == CityName.Chicago || cityName == CityName.Houston)
 			flagSprite.spriteName = "Map_" + CityName.America;
 		else
 			flagSprite.spriteName = "Map_" + cityName;
-		flagSprite.transform.localPosition = xx * Vector3.right + Vector3.up*y;
+		flagSprite.transform.localPosition = flagX * Vector3.right + Vector3.up*y;
 
 		int cityID = (int)cityName;
 		for (int index = 0; index < tabsGameObject.Length; index++)
@@ -212,7 +212,7 @@ public class GameMenuView : MVC_View
 		newsWide = newsLabel.width;
 		this.news = news;
 
-		flagSprite = cityPanel.Find("CityName_Sprite").transform.Find("Flag_Sprite").GetComponent<UISprite>();
+		flagSprite = cityPanel.Find("CityName_Sprite").Find("Flag_Sprite").GetComponent<UISprite>();
 		backgroundTexture = UIRoot.Find("BackGroundParent").Find("BackGround_Texture").GetComponent<UITexture>();
 		Transform tabsPanelTransform = cityPanel.Find("Tabs_Parent");
 		cityNameSprite = cityPanel.Find("CityName_Sprite").GetComponent<UISprite>();

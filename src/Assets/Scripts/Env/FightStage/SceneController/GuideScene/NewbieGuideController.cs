@@ -224,7 +224,7 @@ public class NewbieGuideController : MVC_Controller
 		skillEvent.onPress += playerController.Skill;
 		
 		// 暂停按钮
-		UIEventListener.Get(base.transform.Find("Upper_Panel").Find("Pause_Button").gameObject, true).onClick += pauseController.PauseMethod;
+		UIEventListener.Get(transform.Find("Upper_Panel").Find("Pause_Button").gameObject, true).onClick += pauseController.PauseMethod;
 	}
 	
 	public void RegisterAttackSmallGuide()
