@@ -19,7 +19,7 @@ public class EquipmentController : MVC_Controller {
 	//equimentBoatds的Transform
 	private Transform equipmentBoardTrans;
 	//剛開始的equipmentBoards的位子
-	private Vector3 equipmentBoranPos;
+	private Vector3 equipmentBoardOrignPos;
 	//商店管理
 	private ShopManager shopManager;
 
@@ -35,7 +35,7 @@ public class EquipmentController : MVC_Controller {
 	private GameObject upgradeButtonObj;
 	private GameObject upgradeConfirmButton;
 	private GameObject backButton;
-	private Transform tempTrans;
+	private Transform targetParent;
 	private GameObject StarLevel;
 	private GameObject guidePanel;
 	private GameObject arrowParent;
@@ -137,7 +137,7 @@ public class EquipmentController : MVC_Controller {
 		}
 		else
 		{
-			equipmentBoardTrans.localPosition   = equipmentBoranPos;
+			equipmentBoardTrans.localPosition   = equipmentBoardOrignPos;
 			displayControll.modelShow(model.curSuitID);	
 		}
 	}
@@ -157,7 +157,7 @@ public class EquipmentController : MVC_Controller {
 	{	
 		equipmentBoardTrans = transform.Find("EquipmentBackBord_Sprite");
 		
-		equipmentBoranPos = equipmentBoardTrans.localPosition;
+		equipmentBoardOrignPos = equipmentBoardTrans.localPosition;
 	}
 
 	private void StarFinishEvent()
@@ -221,15 +221,15 @@ public class EquipmentController : MVC_Controller {
 		
 		if(!isback)
 		{
-			tempTrans = target.transform.parent;
+			targetParent = target.transform.parent;
 			M_SetLayer(target, guidePanel.layer);
 
 			target.transform.parent = guidePanel.transform;
 		}
 		else
 		{
-			M_SetLayer(target, tempTrans.gameObject.layer);
-			target.transform.parent = tempTrans.transform;
+			M_SetLayer(target, targetParent.gameObject.layer);
+			target.transform.parent = targetParent;
 		}
 		
 		target.SetActiveRecursively(false);
@@ -375,7 +375,7 @@ public class EquipmentController : MVC_Controller {
 		if((curButtonState & ButtonState.suit) != 0)
 			if(canClickEquipBtn)
 			{
-				int suitID = int.Parse(button.name.Split(new char[]{'_'}) [1]);
+				int suitID = int.Parse(button.name.Split('_')[1]);
 				
 				if(model.curSuitID != suitID)
 				{
@@ -768,7 +768,7 @@ public class EquipmentController : MVC_Controller {
 		
 		//購買功能
 		UIEventListener.Get(buyButton).onClick += BuyButtonMethod;
-		UIEventListener.Get(buyButton).onPress += delegate(GameObject gameObject, bool isPressed) {
+		UIEventListener.Get(buyButton).onPress += delegate(GameObject button, bool isPressed) {
 			if((curButtonState & ButtonState.upgradeAndEquip) != 0)
 			{
 				if(isPressed)
@@ -795,7 +795,7 @@ public class EquipmentController : MVC_Controller {
 		//SUIT BUTTON
 		for (int i = 0; i < suitBtnSprites.Length; i++) 
 		{
-			UIEventListener.Get(suitBtnSprites[i	].gameObject).onClick += SuitButtonMethod;
+			UIEventListener.Get(suitBtnSprites[i].gameObject).onClick += SuitButtonMethod;
 		}	
 		
 		

@@ -207,10 +207,10 @@ public class GameMenuUI : MonoBehaviour
     [SerializeField]
     private UISprite pushOffSprite;
    
-    private UIToggle isMusicOn;
-    private UIToggle isMusicOff;
-    private UIToggle isPushOn;
-    private UIToggle isPushOff;
+    private UIToggle musicOnToggle;
+    private UIToggle musicOffToggle;
+    private UIToggle pushOnToggle;
+    private UIToggle pushOffToggle;
     #endregion
     private void SettingButtonMethod(GameObject button)
     {
@@ -262,7 +262,7 @@ public class GameMenuUI : MonoBehaviour
     }
     private void MusicValueChange(bool showVoice)
     {
-        if (isMusicOn.value)
+        if (musicOnToggle.value)
         {
             musicOnFoward.spriteName = "ON2";
             musicOffFoward.spriteName = "off1";
@@ -287,7 +287,7 @@ public class GameMenuUI : MonoBehaviour
     }
     private void PushValueChange(bool showVoice)
     {
-        if (isPushOn.value)
+        if (pushOnToggle.value)
         {
             pushOnFoward.spriteName = "ON2";
             pushOffFoward.spriteName = "off1";
@@ -320,28 +320,28 @@ public class GameMenuUI : MonoBehaviour
     }
     private void InitiateToggle()
     {
-        isMusicOn.value = PlayerPrefsManager.openBgm;
-        if (isMusicOn.value)
+        musicOnToggle.value = PlayerPrefsManager.openBgm;
+        if (musicOnToggle.value)
         {
-            isMusicOn.startsActive = true;
-            isMusicOff.startsActive = false;
+            musicOnToggle.startsActive = true;
+            musicOffToggle.startsActive = false;
         }
         else
         {
-            isMusicOn.startsActive = false;
-            isMusicOff.startsActive = true;
+            musicOnToggle.startsActive = false;
+            musicOffToggle.startsActive = true;
         }
         MusicValueChange(false);
-        isPushOn.value = PlayerPrefsManager.openPush;
-        if (isPushOn.value)
+        pushOnToggle.value = PlayerPrefsManager.openPush;
+        if (pushOnToggle.value)
         {
-            isPushOn.startsActive = true;
-            isPushOff.startsActive = false;
+            pushOnToggle.startsActive = true;
+            pushOffToggle.startsActive = false;
         }
         else
         {
-            isPushOn.startsActive = false;
-            isPushOff.startsActive = true;
+            pushOnToggle.startsActive = false;
+            pushOffToggle.startsActive = true;
         }
         PushValueChange(false);
     }
@@ -355,7 +355,7 @@ public class GameMenuUI : MonoBehaviour
     {
         if (PlayerPrefsManager.GetHaveSuit(2) && PlayerPrefsManager.GetHaveSuit(3))
         {
-            saleButton.gameObject.SetActiveRecursively(false);
+            saleButton.SetActiveRecursively(false);
         }
     }
     private void SaleButtonMethod(GameObject button)
@@ -590,10 +590,10 @@ public class GameMenuUI : MonoBehaviour
         SettingBackGround = transform.Find("SettingParent").Find("SettingBackGround_Sprite").gameObject;
         Transform setting = SettingBackGround.transform.Find("Setting_Parent");
 
-        isMusicOn = setting.Find("Music_Choice_Parent").Find("Music_Yes_Toggle").GetComponent<UIToggle>();
-        isMusicOff = setting.Find("Music_Choice_Parent").Find("Music_No_Toggle").GetComponent<UIToggle>();
-        isPushOn = setting.Find("Push_Choice_Parent").Find("Push_Yes_Toggle").GetComponent<UIToggle>();
-        isPushOff = setting.Find("Push_Choice_Parent").Find("Push_No_Toggle").GetComponent<UIToggle>();
+        musicOnToggle = setting.Find("Music_Choice_Parent").Find("Music_Yes_Toggle").GetComponent<UIToggle>();
+        musicOffToggle = setting.Find("Music_Choice_Parent").Find("Music_No_Toggle").GetComponent<UIToggle>();
+        pushOnToggle = setting.Find("Push_Choice_Parent").Find("Push_Yes_Toggle").GetComponent<UIToggle>();
+        pushOffToggle = setting.Find("Push_Choice_Parent").Find("Push_No_Toggle").GetComponent<UIToggle>();
 
         rankingButton = transform.Find("Ranking_Button").gameObject;
         rankingUI = transform.Find("Ranking_Parent").GetComponent<RankingUI>();
@@ -653,7 +653,6 @@ public class GameMenuUI : MonoBehaviour
 
     private Texture mainButton;
     private Texture mainButton2;
-    private static UIEventListener.VoidDelegate en;
 
     private void RegisterAllEvents()
     {
@@ -701,11 +700,11 @@ public class GameMenuUI : MonoBehaviour
         };
       
 
-        isMusicOn.onChange.Add(new EventDelegate(() =>
+        musicOnToggle.onChange.Add(new EventDelegate(() =>
         {
             MusicValueChange(true);
         }));
-        isPushOn.onChange.Add(new EventDelegate(() =>
+        pushOnToggle.onChange.Add(new EventDelegate(() =>
         {
             PushValueChange(true);
         }));

@@ -248,11 +248,11 @@ public class RankingUI:MonoBehaviour {
 				numSprite_1.MakePixelPerfect();
 				numSprite_2.gameObject.SetActiveRecursively(false);
 			} else {
-				int num1 = ranking % 10;
-				int num2 = ranking % 100 / 10;
+				int onesDigit = ranking % 10;
+				int tensDigit = ranking % 100 / 10;
 				
-				numSprite_1.spriteName = "shuzi_" + num1;
-				numSprite_2.spriteName = "shuzi_" + num2;
+				numSprite_1.spriteName = "shuzi_" + onesDigit;
+				numSprite_2.spriteName = "shuzi_" + tensDigit;
 				numSprite_1.MakePixelPerfect();
 				numSprite_2.MakePixelPerfect();
 			}

@@ -51,14 +51,14 @@ public class ShopManager : MonoBehaviour {
 	private string diamondStr = "You need more gems,do you want to go to the shop?";
 	private string goldStr = "You need more cash,do you want to go to the shop?";
 	
-    public static ShopManager GetShopManager(Transform UIRoot)
+    public static ShopManager GetShopManager(Transform UIParent)
     {
         
         GameObject go = GameObject.Find("Shop_Parent(Clone)");
         if(!go)
         {
             go =  MonoBehaviour.Instantiate(ResourcesManager.LoadPrefab("Shop_Parent")) as GameObject;
-            go.transform.parent = UIRoot;
+            go.transform.parent = UIParent;
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = Vector3.one;
             go.SetActiveRecursively(false);

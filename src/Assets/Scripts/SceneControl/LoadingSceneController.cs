@@ -47,7 +47,7 @@ public class LoadingSceneController : MonoBehaviour
 
     IEnumerator LoadSceneAsync(string name)
     {
-        async = Application.LoadLevelAsync(name.ToString());
+        async = Application.LoadLevelAsync(name);
         yield return async;
     }
 

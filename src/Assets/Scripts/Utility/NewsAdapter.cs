@@ -5,9 +5,9 @@ public class NewsAdapter : MonoBehaviour {
 	void Awake()
 	{
 		UIPanel panel = GetComponent<UIPanel>();
-		float width = (float)Screen.width / (float)Screen.height;
-		float standardWidth = 1.6666666f;
-		float ratio = width / standardWidth;
+		float aspect = (float)Screen.width / (float)Screen.height;
+		float standardAspect = 1.6666666f;
+		float ratio = aspect / standardAspect;
 
 		if (ratio < 1f)
 		{

@@ -28,7 +28,7 @@ public class SkillUI : MonoBehaviour
     private skillBtn[] skillBtns;
 
 
-    public delegate void SkillHandler(string str1, string str2, string str3);
+    public delegate void SkillHandler(string skill_1, string skill_2, string skill_3);
     public event SkillHandler E_PlayButton;
     private Dictionary<int, List<int>> skillIndex;
     private UILabel skillIndexLabel;

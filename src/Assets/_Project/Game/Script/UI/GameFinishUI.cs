@@ -21,7 +21,7 @@ public class GameFinishUI : MonoBehaviour
 
 	private GameObject[] lightingObj ;
 	private GameObject[] star_Get ;
-	GameFinishUI._GameFinishCondition[] conditions ;
+	_GameFinishCondition[] conditions ;
 
 	private GameObject powerfulBtn ;
 	private CountChange countChange ;
@@ -632,9 +632,9 @@ public class GameFinishUI : MonoBehaviour
 	
 	void RegisterButtonMethod()
 	{
-		Transform miniObjFind = miniObj.transform;
+		Transform miniTrans = miniObj.transform;
 		//Retry_Button
-		UIEventListener.Get (miniObjFind.Find ("Retry_Button").gameObject, true).onClick += RetryButtonMethod;
+		UIEventListener.Get (miniTrans.Find ("Retry_Button").gameObject, true).onClick += RetryButtonMethod;
 		UIEventListener.Get(miniRetryBack.gameObject,true).onPress += (button,isPressed)=>{
 			if(isPressed)
 			{
@@ -648,7 +648,7 @@ public class GameFinishUI : MonoBehaviour
 			}
 		};
 		//Home_Button
-		UIEventListener.Get(miniObjFind.Find ("Home_Button").gameObject, true).onClick += HomeButtonMethod;
+		UIEventListener.Get(miniTrans.Find ("Home_Button").gameObject, true).onClick += HomeButtonMethod;
 		UIEventListener.Get(miniHomeBack.gameObject,true).onPress+=(gameobject,isPressed)=>{
 			if(isPressed)
 			{
