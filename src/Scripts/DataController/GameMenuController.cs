@@ -78,7 +78,7 @@ public class GameMenuController : MVC_Controller
 
             for (int i = 0; i < stars_Sprites.Length; i++)
             {
-                stars_Sprites[i] = button.Find(string.Concat("Star_", i + 1)).GetComponent<UISprite>();
+                stars_Sprites[i] = button.Find("Star_" + (i + 1)).GetComponent<UISprite>();
             }
             //根據level設定目標圖片名
             if (level == 2)
@@ -143,7 +143,7 @@ public class GameMenuController : MVC_Controller
         /// </summary>
         /// <param name="City"></param>
         /// <param name="Level"></param>
-        public void SetLevelCount(int City, int Level)
+        public void SetLevelSprites(int City, int Level)
         {
             Transform trans = citySprite.transform;
 
@@ -623,14 +623,14 @@ public class GameMenuController : MVC_Controller
                 }
                 break;
             case ChestState.CanGet:
-                int addDiamond = (int)CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[0];
-                view.UpdateDataDynamic(PlayerPrefsManager.Gold, PlayerPrefsManager.Gold + addDiamond);
-                PlayerPrefsManager.Gold += addDiamond;
+                int rewardGold = (int)CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[0];
+                view.UpdateDataDynamic(PlayerPrefsManager.Gold, PlayerPrefsManager.Gold + rewardGold);
+                PlayerPrefsManager.Gold += rewardGold;
                 PlayerPrefsManager.SetChesterState(GameData.CurCityID, 0, true);
                 SetChestAndStarState(GameData.CurCityID);
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect("Gold");
                 chestValueLabels[0].text = CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[0].ToString();
-                rewardPopUp.RewardPanelShow(true, addDiamond);
+                rewardPopUp.RewardPanelShow(true, rewardGold);
                 if (!PlayerPrefsManager.Flurry_HasGetChestReward)
                 {
                     MyFlurry.ChestReward();
@@ -661,14 +661,14 @@ public class GameMenuController : MVC_Controller
                 }
                 break;
             case ChestState.CanGet:
-                int addDiamond = (int)CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[1];
-                view.UpdateDataDynamic(PlayerPrefsManager.Gold, PlayerPrefsManager.Gold + addDiamond);
-                PlayerPrefsManager.Gold += addDiamond;
+                int rewardGold = (int)CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[1];
+                view.UpdateDataDynamic(PlayerPrefsManager.Gold, PlayerPrefsManager.Gold + rewardGold);
+                PlayerPrefsManager.Gold += rewardGold;
                 PlayerPrefsManager.SetChesterState(GameData.CurCityID, 1, true);
                 SetChestAndStarState(GameData.CurCityID);
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect("Gold");
                 chestValueLabels[1].text = CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[1].ToString();
-                rewardPopUp.RewardPanelShow(true, addDiamond);
+                rewardPopUp.RewardPanelShow(true, rewardGold);
 
                 //重新檢查至裝備室的按鈕是否要開啟提醒
                 UpdateEquipmentReminderState();
@@ -693,14 +693,14 @@ public class GameMenuController : MVC_Controller
                 }
                 break;
             case ChestState.CanGet:
-                int addDiamond = (int)CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[2];
-                view.UpdateDataDynamic(PlayerPrefsManager.Gold, PlayerPrefsManager.Gold + addDiamond);
-                PlayerPrefsManager.Gold += addDiamond;
+                int rewardGold = (int)CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[2];
+                view.UpdateDataDynamic(PlayerPrefsManager.Gold, PlayerPrefsManager.Gold + rewardGold);
+                PlayerPrefsManager.Gold += rewardGold;
                 PlayerPrefsManager.SetChesterState(GameData.CurCityID, 2, true);
                 SetChestAndStarState(GameData.CurCityID);
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect("Gold");
                 chestValueLabels[2].text = CSVManager.Instance.CSV_CityDic[GameData.CurCityID].ChestReward[2].ToString();
-                rewardPopUp.RewardPanelShow(true, addDiamond);
+                rewardPopUp.RewardPanelShow(true, rewardGold);
 
                 //重新檢查至裝備室的按鈕是否要開啟提醒
                 UpdateEquipmentReminderState();
@@ -832,7 +832,7 @@ public class GameMenuController : MVC_Controller
 
             UIEventListener.Get(guideEquipButton, true).onClick += EquipmentBtnMethod;
 
-            UIEventListener.Get(guideEquipButton.gameObject, true).onPress += (button, isPressed) =>
+            UIEventListener.Get(guideEquipButton, true).onPress += (button, isPressed) =>
             {
                 if (isPressed)
                 {
@@ -1117,7 +1117,7 @@ public class GameMenuController : MVC_Controller
     private void RateCloseButtonMethod(GameObject button)
     {
         PlayerPrefsManager.hasRate = true;
-        cur_uiCamera.localPosition = default(Vector3);
+        cur_uiCamera.localPosition = Vector3.zero;
         SetAnchorObjShow(true);
         UpdateEquipmentReminderState();
         LevelControll(true);
@@ -1184,7 +1184,7 @@ public class GameMenuController : MVC_Controller
         #region Left Button
         UIEventListener.Get(leftButton).onClick += (button) =>
         {
-            if (!(isForceGuideNow || (!canClickLevelAndChest)))
+            if (!isForceGuideNow && canClickLevelAndChest)
             {
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect("PageTurning");
 
@@ -1196,7 +1196,7 @@ public class GameMenuController : MVC_Controller
         #region Right Button
         UIEventListener.Get(rightButton).onClick += (button) =>
         {
-            if (!(isForceGuideNow || (!canClickLevelAndChest)))
+            if (!isForceGuideNow && canClickLevelAndChest)
             {
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect("PageTurning");
 
@@ -1285,7 +1285,7 @@ public class GameMenuController : MVC_Controller
             int cityID = GameData.CurCityID;
             GameData.Level = level;
             GameData.SelectCity = cityID;
-            GameData.gameMode = GameModeCommit(level);
+            GameData.gameMode = LevelToGameMode(level);
             SelectTorusShow(level);
             LevelInfoShow(true, cityID, level);
         }
@@ -1296,27 +1296,27 @@ public class GameMenuController : MVC_Controller
     /// </summary>
     /// <param name="level"></param>
     /// <returns></returns>
-    GameMode GameModeCommit(int level)
+    GameMode LevelToGameMode(int level)
     {
-        GameMode gModel;
+        GameMode mode;
         switch (level)
         {
             case 2:
-                gModel = GameMode.Time;
+                mode = GameMode.Time;
                 break;
             case 4:
-                gModel = GameMode.AttackOnce;
+                mode = GameMode.AttackOnce;
                 break;
             case 6:
-                gModel = GameMode.ChampionShip;
+                mode = GameMode.ChampionShip;
                 break;
             case 1:
             default:
-                gModel = GameMode.Regular;
+                mode = GameMode.Regular;
                 break;
         }
 
-        return gModel;
+        return mode;
     }
     /// <summary>
     /// 顯示選擇的按鈕為哪一個
@@ -1356,14 +1356,14 @@ public class GameMenuController : MVC_Controller
         }
 
         GameData.CurCityID = newCityID;
-        GameData.curCityName = ((CityName)(newCityID)).ToString();
+        GameData.curCityName = ((CityName)newCityID).ToString();
 
         //美洲的部分播美洲的BGM
         if(newCityID > 7)
         {
             if (!(MonoSingleton<AudioManager>.Instance.curBgm.name.Equals("BGM_" + CityName.America)))
             {
-                MonoSingleton<AudioManager>.Instance.SetBgm("BGM_" + CityName.America.ToString());
+                MonoSingleton<AudioManager>.Instance.SetBgm("BGM_" + CityName.America);
             }
         }
         else if (!(MonoSingleton<AudioManager>.Instance.curBgm.name.Equals("BGM_" + GameData.curCityName)))
@@ -1374,16 +1374,16 @@ public class GameMenuController : MVC_Controller
         //更換背景圖
         view.BackGroundShow((CityName)newCityID);
 
-        view.ChangeCity((int)newCityID);
+        view.ChangeCity(newCityID);
 
         view.showNews = true;
 
-        SetChestAndStarState((int)newCityID);
+        SetChestAndStarState(newCityID);
 
         //如果是關卡可以選擇狀態
         if (isFightOpen)
         {
-            UpdateButtonsState((int)newCityID);
+            UpdateButtonsState(newCityID);
 
             if (!isForceGuideNow)
             {
@@ -1426,7 +1426,7 @@ public class GameMenuController : MVC_Controller
         //and change button state
         for (int i = 0; i < levelButtons.Length; i++)
         {
-            levelButtons[i].SetLevelCount(GameData.CurCityID, i+1);
+            levelButtons[i].SetLevelSprites(GameData.CurCityID, i+1);
 
             LevelState gameLevelData = PlayerPrefsManager.GetAllLevelState(GameData.CurCityID, i+1);
 
@@ -1465,7 +1465,7 @@ public class GameMenuController : MVC_Controller
 
         news = new NewsController();
 
-        GameData.curCityName = ((CityName)(GameData.CurCityID)).ToString();
+        GameData.curCityName = ((CityName)GameData.CurCityID).ToString();
 
         leftButton = cityChangeMenu.Find("Left_Button").gameObject;
         rightButton = cityChangeMenu.Find("Right_Button").gameObject;

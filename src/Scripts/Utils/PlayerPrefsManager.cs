@@ -395,14 +395,14 @@ public static class PlayerPrefsManager
     #endregion
 
     #region AboutGameLevel
-    public static void SetAllLevelState(LevelState levelState,int cityID,int levelCount)
+    public static void SetAllLevelState(LevelState levelState,int cityID,int level)
     {
-        PlayerPrefs.SetInt("RegularLevel_" + cityID + "_" + levelCount, (int)levelState);
+        PlayerPrefs.SetInt("RegularLevel_" + cityID + "_" + level, (int)levelState);
     }
 
-    public static LevelState GetAllLevelState(int cityID, int levelCount)
+    public static LevelState GetAllLevelState(int cityID, int level)
     {
-        return (LevelState)PlayerPrefs.GetInt("RegularLevel_" + cityID + "_" + levelCount);
+        return (LevelState)PlayerPrefs.GetInt("RegularLevel_" + cityID + "_" + level);
     }
 
     private static void InitiateLevelState()

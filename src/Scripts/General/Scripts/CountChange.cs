@@ -6,7 +6,7 @@ public class CountChange : MonoBehaviour {
     private int currentValue;
     private int targetValue;
     private bool isValueChange;
-    private UILabel target;
+    private UILabel label;
     private float increment;
 
     public int CurrentValue {
@@ -18,35 +18,35 @@ public class CountChange : MonoBehaviour {
     public void SetTargetValue(int current,int target){
         this.targetValue = target;
         this.currentValue = current;
-        int temp = target-currentValue;
+        int difference = target-currentValue;
         int times = 1;
-        if (temp < 1000) { 
+        if (difference < 1000) { 
             times = 1;
-        } else if (temp < 5000) {
+        } else if (difference < 5000) {
             times = 2;
         } else {
             times = 3;
         }
-        increment = (float)temp / (float)times;
+        increment = (float)difference / (float)times;
         this.isValueChange=true;
     }
 #endregion
 
 #region unity method
     void Awake() { 
-        target = GetComponent<UILabel>();
+        label = GetComponent<UILabel>();
         
     }
 
     void Update() { 
         if (isValueChange) {
-            int currentIncrement = Mathf.CeilToInt(increment * Time.deltaTime); ;
+            int currentIncrement = Mathf.CeilToInt(increment * Time.deltaTime);
             if (currentValue+currentIncrement < targetValue){
                 currentValue+=currentIncrement;
-                target.text = currentValue.ToString();
+                label.text = currentValue.ToString();
             } else { 
                 currentValue = targetValue;
-                target.text = currentValue.ToString();
+                label.text = currentValue.ToString();
                 isValueChange = false;
             }
         }
