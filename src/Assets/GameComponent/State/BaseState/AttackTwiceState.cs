@@ -31,7 +31,7 @@ public class AttackTwiceState : BaseState {
 	}
 	public override void EnterState (){
 		if (!animation.IsPlaying(AnimationEnum.AttackTwice.ToString())) {
-			animation.CrossFade(AnimationEnum.AttackTwice.ToString(),0.2f);
+			animation.CrossFade(AnimationEnum.AttackTwice.ToString(),GameData.AnimationCrossFadeTime);
 		}
 	}
 	public override void ExitState (){

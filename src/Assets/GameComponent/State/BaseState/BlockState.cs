@@ -21,7 +21,7 @@ public class BlockState : BaseState {
 	}
 	public override void EnterState (){
 		//animation
-		animation.CrossFade(AnimationEnum.Block.ToString(),0.2f);
+		animation.CrossFade(AnimationEnum.Block.ToString(),GameData.AnimationCrossFadeTime);
 		//make player can not be hit
 		canBeHit =false;
 		//block trigger appear

@@ -20,7 +20,7 @@ public class BrokenAttackState : BaseState {
 	}
 	public override void EnterState (){
 		if (!animation.IsPlaying(AnimationEnum.BrokenAttack.ToString())) {
-			animation.CrossFade(AnimationEnum.BrokenAttack.ToString(),0.2f);
+			animation.CrossFade(AnimationEnum.BrokenAttack.ToString(),GameData.AnimationCrossFadeTime);
 		}
 	}
 	public override void ExitState (){

@@ -10,7 +10,7 @@ public class IdleState : BaseState {
 	public IdleState(){
 	}
 	public override void EnterState (){
-		animation.CrossFade(AnimationEnum.Idle.ToString(),0.2f);
+		animation.CrossFade(AnimationEnum.Idle.ToString(),GameData.AnimationCrossFadeTime);
 	}
 	public override void ExitState (){
 		canChangeState = false;
@@ -20,7 +20,7 @@ public class IdleState : BaseState {
 	public override void ExcuteState(){
 		time += Time.deltaTime;
 		if (!isBlockJumpBack) {
-			if (time > 0.1f) {
+			if (time > GameData.IdelStayTime) {
 				canChangeState = true;
 			}
 		} else if (time > blockTime) {

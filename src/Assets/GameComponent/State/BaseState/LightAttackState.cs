@@ -6,7 +6,7 @@ public class LightAttackState : BaseState {
 	}
 	public override void EnterState (){
 		if (!animation.IsPlaying(AnimationEnum.LightAttack.ToString())) {
-			animation.CrossFade(AnimationEnum.LightAttack.ToString(),0.2f);
+			animation.CrossFade(AnimationEnum.LightAttack.ToString(),GameData.AnimationCrossFadeTime);
 		}
 	}
 	public override void ExitState (){

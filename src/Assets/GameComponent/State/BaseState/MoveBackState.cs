@@ -50,7 +50,7 @@ public class MoveBackState : BaseState {
 			if (StartNormalizedTime-time > moveSmallDetectNormalizedTime && unitTime<moveSmallNormalizedTime && isPressed) {
 				//speed 改变
 				animation[AnimationEnum.MoveBig.ToString()].speed = -moveBigAnimationSpeed;
-				animation.CrossFade(AnimationEnum.MoveBig.ToString(),0.2f);
+				animation.CrossFade(AnimationEnum.MoveBig.ToString(),GameData.AnimationCrossFadeTime);
 				canChangeState = true;
 				isMoveSmall = false;
 			}else if (!animation.IsPlaying(AnimationEnum.MoveSmall.ToString()) || (unitTime<moveSmallNormalizedTime && (int)time<curRound)  ){

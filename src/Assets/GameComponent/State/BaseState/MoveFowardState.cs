@@ -46,7 +46,7 @@ public class MoveFowardState : BaseState {
 			if (time-StartNormalizedTime  > moveSmallDetectNormalizedTime  && unitTime > moveSmallNormalizedTime && isPressed) {
 				//speed 改变
 				animation[AnimationEnum.MoveBig.ToString()].speed = moveBigAnimationSpeed;
-				animation.CrossFade(AnimationEnum.MoveBig.ToString(),0.2f);
+				animation.CrossFade(AnimationEnum.MoveBig.ToString(),GameData.AnimationCrossFadeTime);
 				canChangeState = true;
 				isMoveSmall = false;
 			}else if (!animation.IsPlaying(AnimationEnum.MoveSmall.ToString()) || (unitTime > moveSmallNormalizedTime &&(int)time > curRound)){

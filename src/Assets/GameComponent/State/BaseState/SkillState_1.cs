@@ -15,8 +15,8 @@ public class SkillState_1 : BaseState {
 
 	}
 	public override void EnterState (){
-		if (!animation.IsPlaying("AttackBig")) {
-			animation.CrossFade("AttackBig",0.2f);
+		if (!animation.IsPlaying(AnimationName.AttackBig)) {
+			animation.CrossFade(AnimationName.AttackBig,GameData.AnimationCrossFadeTime);
 		}
 	}
 	public override void ExitState (){
@@ -24,9 +24,9 @@ public class SkillState_1 : BaseState {
 		canGetScore = false;
 	}
 	public override void ExcuteState(){
-		float time = animation["AttackBig"].normalizedTime;
+		float time = animation[AnimationName.AttackBig].normalizedTime;
 		if (time < MoveLastNormalizedTime) {
-			if (animation.IsPlaying("AttackBig")) {
+			if (animation.IsPlaying(AnimationName.AttackBig)) {
 				if (isPlayer) {
 					transform.Translate(Vector3.right * curve.Evaluate(time)* moveSpeed *Time.fixedDeltaTime,Space.World);
 				}else if(!isPlayer){
@@ -44,10 +44,10 @@ public class SkillState_1 : BaseState {
 	}
 	public override void SetAnimationSpeed (float extraSpeed,float modelScale){
 		moveSpeed = (extraSpeed +1)*modelScale;
-		animation["AttackBig"].speed = extraSpeed + 1;
+		animation[AnimationName.AttackBig].speed = extraSpeed + 1;
 	}
 	protected override void InitiateStateName (){
-		stateName = "AttackBig";
+		stateName = AnimationName.AttackBig;
 	}
 	public void InitiateData(Animation animation,Transform trans,bool isPlayer,AnimationCurvesManager curves){
 		this.animation = animation;

@@ -35,7 +35,7 @@ public class Block_ReactiveState : BaseState {
 
 		//相当于block的起始动画
 		if (!animation.IsPlaying(AnimationEnum.Block_Block.ToString())) {
-			animation.CrossFade(AnimationEnum.Block_Block.ToString(),0.2f);
+			animation.CrossFade(AnimationEnum.Block_Block.ToString(),GameData.AnimationCrossFadeTime);
 			isBlock = true;
 		}
 	}
@@ -75,7 +75,7 @@ public class Block_ReactiveState : BaseState {
 					isBlock = false;
 					canBeHit = true;
 
-					animation.CrossFade(AnimationEnum.Block_Reactive.ToString(),0.2f);
+					animation.CrossFade(AnimationEnum.Block_Reactive.ToString(),GameData.AnimationCrossFadeTime);
 
 					denfenceTrigger.enabled = false;
 

@@ -14,7 +14,7 @@ public class Evade_ReactiveState : BaseState  {
 	}
 	public override void EnterState (){
 		if (!animation.IsPlaying(AnimationEnum.Evade_Reactive.ToString())) {
-			animation.CrossFade(AnimationEnum.Evade_Reactive.ToString(),0.2f);
+			animation.CrossFade(AnimationEnum.Evade_Reactive.ToString(),GameData.AnimationCrossFadeTime);
 		}
 	}
 	public override void ExitState (){

@@ -24,7 +24,7 @@ public class RetreatState : BaseState {
 	}
 	public override void EnterState (){
 		if (!animation.IsPlaying(AnimationEnum.Retreat.ToString())) {
-			animation.CrossFade(AnimationEnum.Retreat.ToString(),0.2f);
+			animation.CrossFade(AnimationEnum.Retreat.ToString(),GameData.AnimationCrossFadeTime);
 		}
 	}
 	public override void ExitState (){

@@ -12,9 +12,9 @@ public class AttackState_1 : BaseState
 
     public override void EnterState()
     {
-        if (!animation.IsPlaying("AttackSmall"))
+        if (!animation.IsPlaying(AnimationName.AttackSmall))
         {
-            animation.CrossFade("AttackSmall", 0.2f);
+            animation.CrossFade(AnimationName.AttackSmall, GameData.AnimationCrossFadeTime);
         }
     }
     public override void ExitState()
@@ -24,7 +24,7 @@ public class AttackState_1 : BaseState
     }
     public override void ExcuteState()
     {
-        float normalizedTime = animation["AttackSmall"].normalizedTime;
+        float normalizedTime = animation[AnimationName.AttackSmall].normalizedTime;
         if (isPlayer)
         {
             transform.Translate(Vector3.right * curve.Evaluate(normalizedTime) * moveSpeed * Time.fixedDeltaTime);
@@ -34,7 +34,7 @@ public class AttackState_1 : BaseState
             transform.Translate(Vector3.left * curve.Evaluate(normalizedTime) * moveSpeed * Time.fixedDeltaTime);
         }
 
-        if (!animation.IsPlaying("AttackSmall") || normalizedTime > 0.7f)
+        if (!animation.IsPlaying(AnimationName.AttackSmall) || normalizedTime > 0.7f)
         {
             canChangeState = true;
         }
@@ -45,12 +45,12 @@ public class AttackState_1 : BaseState
     }
     protected override void InitiateStateName()
     {
-        stateName = "AttackSmall";
+        stateName = AnimationName.AttackSmall;
     }
 
     public override void SetAnimationSpeed(float extraSpeed, float modelScale)
     {
-        animation["AttackSmall"].speed = extraSpeed + 1;
+        animation[AnimationName.AttackSmall].speed = extraSpeed + 1;
         moveSpeed = (extraSpeed + 1) * modelScale;
     }
 

@@ -37,9 +37,9 @@ public class AttackTwiceSlowState : BaseState
 
     public override void EnterState()
     {
-        if (!animation.IsPlaying("AttackTwice_Slow"))
+        if (!animation.IsPlaying(AnimationName.AttackTwiceSlow))
         {
-            animation.CrossFade("AttackTwice_Slow", 0.2f);
+            animation.CrossFade(AnimationName.AttackTwiceSlow, GameData.AnimationCrossFadeTime);
         }
     }
     public override void ExitState()
@@ -50,7 +50,7 @@ public class AttackTwiceSlowState : BaseState
     }
     public override void ExcuteState()
     {
-        float normalizedTime = animation["AttackTwice_Slow"].normalizedTime;
+        float normalizedTime = animation[AnimationName.AttackTwiceSlow].normalizedTime;
         if (isPlayer)
         {
             transform.Translate(curve.Evaluate(normalizedTime) * moveSpeed * Vector3.right * Time.fixedDeltaTime);
@@ -62,7 +62,7 @@ public class AttackTwiceSlowState : BaseState
 
         if (normalizedTime < 0.19f)
         {
-            if (animation.IsPlaying("AttackTwice_Slow"))
+            if (animation.IsPlaying(AnimationName.AttackTwiceSlow))
                 canGetScore = false;
             else
                 canChangeState = true;
@@ -98,12 +98,12 @@ public class AttackTwiceSlowState : BaseState
 
     public override void SetAnimationSpeed(float extraSpeed, float modelScale)
     {
-        animation["AttackTwice_Slow"].speed = extraSpeed + 1;
+        animation[AnimationName.AttackTwiceSlow].speed = extraSpeed + 1;
         moveSpeed = (extraSpeed + 1) * modelScale;
     }
 
     protected override void InitiateStateName()
     {
-        stateName = "AttackTwice_Slow";
+        stateName = AnimationName.AttackTwiceSlow;
     }
 }
