@@ -86,7 +86,7 @@ public static class Program
         GameObject go = Host.Find(path);
         if (go == null || !go.activeInHierarchy)
             return "no active object: " + path + "\n";
-        bool release = false.Equals(value);
+        bool release = value is false;
         Collider collider = Host.Existing<Collider>(go);
         if (!release && ((collider != null && !collider.enabled) || !Seen(go)))
             return "not clickable: " + path + "\n";

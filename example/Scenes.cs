@@ -1,5 +1,5 @@
 // The host's scene and prefab table, as the Unity project's scenes and prefabs would hold it: for each scene that the game loads,
-// the root objects with the game components they carry, and the tags and references a job needs. No art and no layout: every
+// the root objects with the game components they carry, and the tags and references that the game looks up. No art and no layout: every
 // other object is a blank placeholder that the engine stand-in makes when the game asks for it.
 using System;
 using UnityEngine;

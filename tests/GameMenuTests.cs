@@ -25,11 +25,11 @@ public class GameMenuTests
         Type state = world.Type("LevelState");
         for (int i = 0; i < stars.Length; i++)
         {
-            world.Static("PlayerPrefsManager", "SetAllLevelState", Enum.ToObject(state, 2), city, i + 1);
+            world.Static("PlayerPrefsManager", "SetAllLevelState", Enum.Parse(state, "Challenged"), city, i + 1);
             world.Static("PlayerPrefsManager", "SetLevelStarCountState", city, i + 1, stars[i]);
         }
         if (stars.Length < 6)
-            world.Static("PlayerPrefsManager", "SetAllLevelState", Enum.ToObject(state, 1), city, stars.Length + 1);
+            world.Static("PlayerPrefsManager", "SetAllLevelState", Enum.Parse(state, "AnimationShow"), city, stars.Length + 1);
     }
 
     private static object Get(object target, string member)
@@ -192,7 +192,7 @@ public class GameMenuTests
             Assert.Equal(170, world.Static("PlayerPrefsManager", "Gold"));
             Assert.Contains("Level_Label label=\"Level 1-4\"", world.Do("wait 2", "click " + Levels + "Level_4", "show UI Root/Information_Sprite"));
         }
-        using (World world = Enter(w => w.Static("PlayerPrefsManager", "set_EquipLevelUpGuideState", Enum.ToObject(w.Type("GuideState"), 1))))
+        using (World world = Enter(w => w.Static("PlayerPrefsManager", "set_EquipLevelUpGuideState", Enum.Parse(w.Type("GuideState"), "Guide"))))
         {
             // The equipment guide hides the usual button and offers its own, which goes to the room.
             string shown = world.Do("click UI Root/RateBackGround_Sprite/Close_Button", "wait 1", "show UI Root");

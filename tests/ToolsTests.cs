@@ -148,7 +148,7 @@ public class ToolsTests
     {
         using (World world = new World())
         {
-            world.Static("PlayerPrefsManager", "set_ArenaButtonState", Enum.ToObject(world.Type("GuideState"), 2));
+            world.Static("PlayerPrefsManager", "set_ArenaButtonState", Enum.Parse(world.Type("GuideState"), "Done"));
             world.Do("wait 0.5");
             dynamic player = Find(world, "Player");
             Assert.True(player.animation.IsPlaying("StartToIdle"));
@@ -195,7 +195,7 @@ public class ToolsTests
         using (World world = new World())
         {
             world.Do("wait 8");
-            world.Static("PlayerPrefsManager", "set_EquipLevelUpGuideState", Enum.ToObject(world.Type("GuideState"), 1));
+            world.Static("PlayerPrefsManager", "set_EquipLevelUpGuideState", Enum.Parse(world.Type("GuideState"), "Guide"));
             world.Static("UnityEngine.Application", "LoadLevel", "EquipmentScene");
             world.Do("wait 1");
             dynamic tween = Find(world, "UI Root/Guide_Panel/ArrowsParent/Upgrade").GetComponent(world.Type("TweenPosition"));

@@ -45,7 +45,7 @@ public sealed class World : IDisposable
         return output;
     }
 
-    // A static member of a game or engine type, for a test's own call or check; a field given one value is set to it.
+    // The game or engine type of that name.
     public Type Type(string name)
     {
         foreach (string assembly in new[] { "Game", "Stubs" })
@@ -57,6 +57,7 @@ public sealed class World : IDisposable
         throw new ArgumentException("no type " + name);
     }
 
+    // A static member of a game or engine type, for a test's own call or check; a field given one value is set to it.
     public object Static(string type, string member, params object[] args)
     {
         Type t = Type(type);

@@ -186,7 +186,7 @@ namespace UnityEngine
             bool received = false;
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour && !c.destroyed)
-                    received |= Host.Send(c, methodName, value, true);
+                    received |= Host.Send(c, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }

@@ -110,13 +110,13 @@ namespace UnityEngine
             if (active && !c.awoken)
             {
                 c.awoken = true;
-                Send(c, "Awake", null, false);
+                Send(c, "Awake", null);
             }
             bool on = active && (!(c is Behaviour) || ((Behaviour)c).enabled);
             if (on != c.enabledNotified && !c.destroyed)
             {
                 c.enabledNotified = on;
-                Send(c, on ? "OnEnable" : "OnDisable", null, false);
+                Send(c, on ? "OnEnable" : "OnDisable", null);
                 if (!active && c is MonoBehaviour)
                     ((MonoBehaviour)c).StopAllCoroutines();
             }
@@ -140,7 +140,7 @@ namespace UnityEngine
         }
 
         // Calls a message on a MonoBehaviour, as Unity would; an exception is logged and kept, and the game goes on.
-        internal static bool Send(Component c, string name, object value, bool withValue)
+        internal static bool Send(Component c, string name, object value)
         {
             if (!(c is MonoBehaviour))
                 return false;
@@ -328,10 +328,10 @@ namespace UnityEngine
             if (c.enabledNotified)
             {
                 c.enabledNotified = false;
-                Send(c, "OnDisable", null, false);
+                Send(c, "OnDisable", null);
             }
             if (c.awoken)
-                Send(c, "OnDestroy", null, false);
+                Send(c, "OnDestroy", null);
             if (c is MonoBehaviour)
                 ((MonoBehaviour)c).StopAllCoroutines();
             c.destroyed = true;
@@ -350,7 +350,7 @@ namespace UnityEngine
         {
             foreach (Component c in Live())
                 if (!c.destroyed && c.started && c.owner.activeInHierarchy && c is MonoBehaviour && ((MonoBehaviour)c).enabled)
-                    Send(c, message, null, false);
+                    Send(c, message, null);
         }
 
         // One frame of FrameTime seconds: fixed steps, Start, Update, Invoke, coroutines, animation, LateUpdate, end of frame.
@@ -411,7 +411,7 @@ namespace UnityEngine
             if (!((Behaviour)c).enabled)
                 return;
             c.started = true;
-            Send(c, "Start", null, false);
+            Send(c, "Start", null);
         }
 
         private static void RunCoroutines(bool endOfFrame)
